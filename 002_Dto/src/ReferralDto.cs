@@ -1,0 +1,11 @@
+namespace Dto
+{
+    /// <summary>
+    /// One referred user and the income credited from them.
+    /// </summary>
+    public class ReferralDto
+    {
+        public string Name { get; set; }
+        public int Income { get; set; }
+    }
+}
