@@ -24,7 +24,9 @@ namespace TextToSpeechApp.Tests.Libraries
         public void VoiceCatalogueIsBuiltInUntilSavedThenRestoredFromTheFile()
         {
             string home = Environment.GetEnvironmentVariable("HOME");
-            Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory().FullName);
+            var fresh = Directory.CreateTempSubdirectory();
+            fresh.CreateSubdirectory("Documents");
+            Environment.SetEnvironmentVariable("HOME", fresh.FullName);
             try
             {
                 string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "voicelist");
