@@ -13,6 +13,7 @@ using Utils;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 
 namespace TextToSpeechApp
@@ -148,7 +149,7 @@ namespace TextToSpeechApp
                 if (validPurchases.Any())
                 {
                     Plugin.InAppBilling.InAppBillingPurchase lastPurchase = validPurchases.FirstOrDefault();
-                    SubscriptionResponseDto subStatus = await SendSubscriptionDetailsAndGetUpdateRequest.SendSubscriptionToBackend("https://voice-service.example/api/UserApi/", client.JwtToken, lastPurchase.ProductId, lastPurchase.Id, lastPurchase.PurchaseToken, Device.RuntimePlatform == "iOS" ? Contracts.Platform.Ios : Contracts.Platform.Android);
+                    SubscriptionResponseDto subStatus = await SendSubscriptionDetailsAndGetUpdateRequest.SendSubscriptionToBackend(AppShared.BASE_USERAPI_ADDRESS, client.JwtToken, lastPurchase.ProductId, lastPurchase.Id, lastPurchase.PurchaseToken, Device.RuntimePlatform == "iOS" ? Contracts.Platform.iOS : Contracts.Platform.Android);
                     SendSubscriptionDetailsAndGetUpdateRequest.LastTimeIsPremiumActiveChecked = DateTimeOffset.MinValue;
                     return Enums2Names.SubscriptionStatusReponseToName(subStatus.SubscriptionStatusResponse);
                 }

@@ -3,8 +3,6 @@ using Contracts;
 using System.Collections.Concurrent;
 using Newtonsoft.Json.Linq;
 using TextToSpeechApp.Dependencies;
-using TextToSpeechApp.Model;
-using TextToSpeechApp.Pages.PopupPages;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Net;
@@ -20,10 +18,15 @@ namespace TextToSpeechApp
     /// </summary>
     public static class AppShared
     {
-        public const string BASE_ACCOUNT_ADDRESS = "https://tts-service.example/api/account/";
+        // The web service's address is the setting ServiceAddress; every call to the service goes
+        // through these three.
+        public const string SERVICE_ADDRESS_KEY = "ServiceAddress";
+        static string ServiceAddress => Preferences.Get(SERVICE_ADDRESS_KEY, "https://tts-service.example").TrimEnd('/');
 
-        public const string BASE_USERAPI_ADDRESS = "https://tts-service.example/api/UserApi/";
-        public const string BASE_AUDIO_ADDRESS = "https://tts-service.example/api/Audio/";
+        public static string BASE_ACCOUNT_ADDRESS => ServiceAddress + "/api/account/";
+
+        public static string BASE_USERAPI_ADDRESS => ServiceAddress + "/api/UserApi/";
+        public static string BASE_AUDIO_ADDRESS => ServiceAddress + "/api/Audio/";
 
         public static ConcurrentDictionary<string, WebClient> DownloadClients = new ConcurrentDictionary<string, WebClient>();
 

@@ -1,7 +1,5 @@
 using System;
-using Contracts.Constants;
-using TextToSpeechApp.Dialogs;
-using TextToSpeechApp.Services;
+using TextToSpeechApp.Resources;
 using TranslateEx;
 using Xamarin.Forms;
 
@@ -9,13 +7,26 @@ namespace TextToSpeechApp
 {
     public partial class Text2Speech : ContentPage
     {
+        // The named controls, as the XAML generator would declare them.
+        private Label PickedVoiceLabel;
+        private Frame SettingsFrame;
+        private Picker EmotionPicker;
+        private Label SpeedLabel;
+        private Slider SpeedSlider;
+        private Label LearnMoreLabel;
+        private Editor TextInput;
+        private Label TextLengthLabel;
+        private Controls.RewardedAdTile CoinsForWatchingButton;
+        private Button RenderButton;
+        private ActivityIndicator SendingIndicator;
+
         /// <summary>
         /// Builds the page in code; emotion picker and speed controls start hidden, speed slider
         /// spans 0.1 to 3 starting at 1.
         /// </summary>
         private void InitializeComponent()
         {
-            Title = EmoTranslate.Vocalize;
+            Title = Resource.Vocalize;
             
             BackgroundColor = (Color)Application.Current.Resources["BackgroundColor"];
 
@@ -56,9 +67,9 @@ namespace TextToSpeechApp
                 {
                     Spans =
                 {
-                    new Span{ Text = "\uF3C9", FontFamily = (string)Application.Current.Resources["FontAwesomeSolid"], FontSize = 18 },
+                    new Span{ Text = "\uF3C9", FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeSolid"], FontSize = 18 },
                     new Span{ Text = "  "},
-                    new Span{ Text = EmoTranslate.Voice},
+                    new Span{ Text = Resource.Voice},
                     new Span{ Text = ":"}
                 }
                 }
@@ -148,7 +159,7 @@ namespace TextToSpeechApp
                 {
                     Spans =
                     {
-                        new Span{ Text = EmoTranslate.VoiceSupportSettings}
+                        new Span{ Text = Resource.VoiceSupportSettings}
                     }
                 }
             };
@@ -160,7 +171,7 @@ namespace TextToSpeechApp
             #region EmotionPicker
 
             EmotionPicker = new Picker();
-            EmotionPicker.Title = EmoTranslate.Emotion;
+            EmotionPicker.Title = Resource.Emotion;
             EmotionPicker.BackgroundColor = Color.Transparent;
             EmotionPicker.FontSize = 18;
             EmotionPicker.HorizontalOptions = LayoutOptions.FillAndExpand;
@@ -216,7 +227,7 @@ namespace TextToSpeechApp
             {
                 Spans =
                 {
-                    new Span{ Text = EmoTranslate.LearnMore }
+                    new Span{ Text = Resource.LearnMore }
                 }
             };
 
@@ -242,7 +253,7 @@ namespace TextToSpeechApp
             TextInput.BackgroundColor = Color.Transparent;
             TextInput.FontSize = 20;
             TextInput.IsSpellCheckEnabled = true;
-            TextInput.Placeholder = EmoTranslate.YourText;
+            TextInput.Placeholder = Resource.YourText;
             TextInput.PlaceholderColor = (Color)Application.Current.Resources["HintTextColor"];
             TextInput.TextChanged += Editor_TextChanged;
             TextInput.TextColor = (Color)Application.Current.Resources["TextColor"];
@@ -286,7 +297,7 @@ namespace TextToSpeechApp
             RenderButton.Clicked += RenderButton_Clicked;
             RenderButton.CornerRadius = 10;
             RenderButton.HorizontalOptions = LayoutOptions.CenterAndExpand;
-            RenderButton.Text = EmoTranslate.ConfirmText;
+            RenderButton.Text = Resource.Confirm;
             RenderButton.TextColor = (Color)Application.Current.Resources["TextColor"];
             RenderButton.WidthRequest = 200;
 

@@ -145,7 +145,7 @@ namespace TextToSpeechApp
                 TextInput.Text = settings.Text;
 
                 UpdateSelectedVoice();
-                VoiceOption.SelectedLanguage = settings.Language == Language.NotSelected ? Language.UkrainianBlack : settings.Language;
+                VoiceOption.SelectedLanguage = settings.Language == Language.Undefined ? Language.EnglishUS : settings.Language;
             }
             catch
             {
@@ -160,7 +160,7 @@ namespace TextToSpeechApp
             Emotion[] emotions = (Emotion[])Enum.GetValues(typeof(Emotion));
             foreach (Emotion emotion in emotions)
             {
-                if (emotion == Emotion.NotSupported)
+                if (emotion == Emotion.Undefined)
                     continue;
                 Emotions.Add(new EmotionViewModel(emotion));
             }
@@ -229,10 +229,10 @@ namespace TextToSpeechApp
                         RenderButton.IsEnabled = false;
                         SendingIndicator.IsVisible = true;
                         SendingIndicator.IsRunning = true;
-                        var platform = Device.RuntimePlatform == "Android" ? Platform.Android : (Device.RuntimePlatform == "iOS" ? Platform.iOS : Platform.NotLoaded);
+                        var platform = Device.RuntimePlatform == "Android" ? Contracts.Platform.Android : (Device.RuntimePlatform == "iOS" ? Contracts.Platform.iOS : Contracts.Platform.Undefined);
 
                         var result = await RenderRequest.SendRenderRequest(
-                            "https://voice-service.example/api/Audio/",
+                            AppShared.BASE_AUDIO_ADDRESS,
                             Client.JwtToken,
                             Client.Id,
                             TextInput.Text,
@@ -249,7 +249,7 @@ namespace TextToSpeechApp
                             await Application.Current.MainPage.Navigation.PushModalAsync(new DisplayAlertPopupPage(TextToSpeechApp.Resources.Resource.NotEnoughCoinsTitle, TextToSpeechApp.Resources.Resource.NotEnoughCoins, Client, false, true));
                             try
                             {
-                                if (SelectedVoice.Language == Language.RussianGold)
+                                if (SelectedVoice.Language == Language.Russian)
                                 {
                                     await Xamarin.Essentials.Launcher.OpenAsync($"https://voice-service.example/account/{Client.Id}/manage?channel={Xamarin.Essentials.DeviceInfo.Platform}");
                                 }
@@ -316,7 +316,7 @@ namespace TextToSpeechApp
                 if (File.Exists(pathWithFileName))
                     return;
                 var result = await AudioListRequest.RequestAudioList(
-                "https://voice-service.example/api/Audio/",
+                AppShared.BASE_AUDIO_ADDRESS,
                 Client.JwtToken,
                 Client.Id,
                 10);
@@ -395,7 +395,7 @@ namespace TextToSpeechApp
 
         private async Task<bool> ContainsInapproriateChars()
         {
-            if (SelectedVoice.Language != Language.RussianGold)
+            if (SelectedVoice.Language != Language.Russian)
             {
                 Match[] matches = new Match[TextInput.Text.Length];
                 string pattern = @"\p{IsCyrillic}";
@@ -511,7 +511,7 @@ namespace TextToSpeechApp
                     DateCreated = DateTimeOffset.UtcNow,
                     Signature = Guid.NewGuid().ToString()
                 };
-                await DependencyService.Get<IReportSender>().SendReport(report, Client.JwtToken, "https://voice-service.example/api/UserApi/", Client.Id);
+                await DependencyService.Get<IReportSender>().SendReport(report, Client.JwtToken, AppShared.BASE_USERAPI_ADDRESS, Client.Id);
             }
 
             CoinsForWatchingButton.Visible = false;

@@ -19,13 +19,13 @@ namespace Contracts
                 case DepositReason.Bonus:
                     return Resource.BonusDepositReason;
 
-                case DepositReason.Referral:
+                case DepositReason.Referal:
                     return Resource.ReferralDepositReason;
 
                 case DepositReason.Refund:
                     return Resource.RefundDepositReason;
 
-                case DepositReason.Register:
+                case DepositReason.Registration:
                     return Resource.RegisterDepositReason;
 
                 case DepositReason.Render:
@@ -41,11 +41,11 @@ namespace Contracts
         /// <summary>
         /// Returns hex colour strings. Pending and any unmatched status share the same grey.
         /// </summary>
-        public static string StatusToColor(RenderStatus status)
+        public static string StatusToColor(this RenderStatus status)
         {
             switch (status)
             {
-                case RenderStatus.Done:
+                case RenderStatus.Completed:
                     return "#7FD78D";
 
                 case RenderStatus.Failed:
@@ -61,11 +61,11 @@ namespace Contracts
         /// <summary>
         /// Unmatched statuses give the untranslated "Undefined", not a resource string.
         /// </summary>
-        public static string StatusToName(RenderStatus status)
+        public static string StatusToName(this RenderStatus status)
         {
             switch (status)
             {
-                case RenderStatus.Done:
+                case RenderStatus.Completed:
                     return Resource.DoneStatus;
 
                 case RenderStatus.Failed:
@@ -79,7 +79,7 @@ namespace Contracts
         }
 
         /// <summary>
-        /// Voice.Unknown and any other value without a case give "Undefined".
+        /// Voice.Undefined and any other value without a case give "Undefined".
         /// </summary>
         public static string VoiceToName(Voice voice)
         {
@@ -100,7 +100,7 @@ namespace Contracts
                 case Voice.Oksana:
                     return Resource.Oksana;
 
-                case Voice.Omaza:
+                case Voice.Omazh:
                     return Resource.Omazh;
 
                 case Voice.Zahar:
@@ -112,7 +112,7 @@ namespace Contracts
                 case Voice.Tatyana:
                     return Resource.Tatyana;
 
-                case Voice.Nicolai:
+                case Voice.Nicolay:
                     return Resource.Nicolai;
 
             }
@@ -120,7 +120,7 @@ namespace Contracts
             return "Undefined";
         }
 
-        public static string EmotionToName(Emotion emotion)
+        public static string EmotionToName(this Emotion emotion)
         {
             switch (emotion)
             {
@@ -144,7 +144,7 @@ namespace Contracts
                 case Language.Russian:
                     return Resource.Russian;
 
-                case Language.English:
+                case Language.EnglishUS:
                     return Resource.English;
             }
 
@@ -175,7 +175,7 @@ namespace Contracts
         /// <summary>
         /// Matches exact, case-sensitive names in Russian or English, so a name shown in either
         /// culture parses to the same voice. A null or unmatched name falls to the default and
-        /// yields Voice.Unknown.
+        /// yields Voice.Undefined.
         /// </summary>
         public static Voice NameToVoice(string name)
         {
@@ -192,7 +192,7 @@ namespace Contracts
                 case "Анастасия":
                     return Voice.Oksana;
                 case "Ольга":
-                    return Voice.Omaza;
+                    return Voice.Omazh;
                 case "Богдан":
                     return Voice.Zahar;
                 // English names follow. Each one maps to the same voice as its Russian counterpart
@@ -208,7 +208,7 @@ namespace Contracts
                 case "Olivia":
                     return Voice.Oksana;
                 case "Emma":
-                    return Voice.Omaza;
+                    return Voice.Omazh;
                 case "Mason":
                     return Voice.Zahar;
                 case "Максим":
@@ -220,7 +220,7 @@ namespace Contracts
                 case "Tatyana":
                     return Voice.Tatyana;
                 default:
-                    return Voice.Unknown;
+                    return Voice.Undefined;
             }
         }
     }

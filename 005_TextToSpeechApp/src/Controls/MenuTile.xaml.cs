@@ -86,7 +86,7 @@ namespace TextToSpeechApp.Controls
 
             // The XAML starts the tile at Opacity 0; this fades it in over 550 ms each time a
             // parent is set.
-            await this.FadeTo(100, 550);
+            await this.FadeTo(1, 550);
         }
     }
 }

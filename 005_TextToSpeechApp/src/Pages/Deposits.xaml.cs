@@ -50,7 +50,7 @@ namespace TextToSpeechApp.Pages
 
                 try
                 {
-                    var response = await GetDepositsRequest.GetDeposits("https://voiceapp.example/api/UserApi/", Client.JwtToken, Client.Id);
+                    var response = await GetDepositsRequest.GetDeposits(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken, Client.Id);
 
                     var list = new List<DepositViewModel>();
 

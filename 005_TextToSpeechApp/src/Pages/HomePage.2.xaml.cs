@@ -2,8 +2,6 @@ namespace TextToSpeechApp.Pages
 {
 	using global::System;
 	using global::System.Collections.Generic;
-	using TextToSpeechApp.Configurations;
-	using TextToSpeechApp.CustomControls;
 	using Utils;
 	using global::TranslateEx;
 	using Xamarin.Forms;
@@ -11,9 +9,21 @@ namespace TextToSpeechApp.Pages
 	using Xamarin.Forms.PlatformConfiguration;
 	using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 	using Xamarin.Forms.Xaml;
+	using Application = Xamarin.Forms.Application;
+	using ScrollView = Xamarin.Forms.ScrollView;
 
 	public partial class HomePage : ContentPage
 	{
+		// The named controls, as the XAML generator would declare them.
+		private ActivityIndicator BalanceRefreshingIndicator;
+		private Label BalanceLabel;
+		private Button BuyCoinsButton;
+		private Button EnterPromoCode;
+		private Button DepositsButton;
+		private Button ReferralsButton;
+		private Button CopyReferalCode;
+		private Button GetSupportButton;
+
 		#region Methods
 
 		/// <summary>
@@ -97,7 +107,7 @@ namespace TextToSpeechApp.Pages
 			balanceText.Spans.Add(new Span { Text = " " });
 			balanceText.Spans.Add(new Span
 			{
-				FontFamily = (string)GetResource("FontAwesomeSolid"),
+				FontFamily = (OnPlatform<string>)GetResource("FontAwesomeSolid"),
 				FontSize = 25d,
 				Text = "\uF51E"
 			});
@@ -265,7 +275,7 @@ namespace TextToSpeechApp.Pages
 				BorderColor = (Color)GetResource("HintTextColor"),
 				BorderWidth = 2d,
 				CornerRadius = 35,
-				FontFamily = (string)GetResource("FontAwesomeSolid"),
+				FontFamily = (OnPlatform<string>)GetResource("FontAwesomeSolid"),
 				FontSize = 25d,
 				HeightRequest = 70d,
 				HorizontalOptions = LayoutOptions.Center,

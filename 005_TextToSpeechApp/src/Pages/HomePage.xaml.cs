@@ -83,7 +83,7 @@ namespace TextToSpeechApp.Pages
                 if (lifetime > fixedTime)
                     return;
 
-                if (!await IsEnterPromocodeAvailableRequest.IsEnterPromocodeAvailable("https://api.tts.example/api/UserApi/", Client.JwtToken, Client.Id))
+                if (!await IsEnterPromocodeAvailableRequest.IsEnterPromocodeAvailable(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken, Client.Id))
                     return;
 
                 EnterPromoCode.IsVisible = true;
@@ -142,7 +142,7 @@ namespace TextToSpeechApp.Pages
                 if (string.IsNullOrWhiteSpace(enteredCode))
                     return;
 
-                var resultMessage = await EnterPromoCodeRequest.EnterPromoCode("https://api.tts.example/api/UserApi/", Client.JwtToken, Client.Id, enteredCode);
+                var resultMessage = await EnterPromoCodeRequest.EnterPromoCode(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken, Client.Id, enteredCode);
 
                 await DisplayAlert(Resource.TitleOfResultAlert, resultMessage, Resource.Ok);
             }

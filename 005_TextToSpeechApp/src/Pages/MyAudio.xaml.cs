@@ -64,7 +64,7 @@ namespace TextToSpeechApp.Pages
                 // The count is the first space-separated token of the picker text, so "20 " +
                 // Resource.Last gives 20. Any new entry in CountsOfFliesToShow must keep the
                 // number first.
-                listOfAudios.AddRange(await AudioListRequest.RequestAudioList("https://tts-service.example/api/Audio/", Client.JwtToken,
+                listOfAudios.AddRange(await AudioListRequest.RequestAudioList(AppShared.BASE_AUDIO_ADDRESS, Client.JwtToken,
                         Client.Id, Convert.ToInt32(CountsOfFliesToShow[CountToLoadPicker.SelectedIndex].Split(' ').First())));
             }
             catch (Exception e)
@@ -87,8 +87,8 @@ namespace TextToSpeechApp.Pages
                         audioViewModels.Add(new AudioViewModel()
                         {
                             Emotion = Enums2Names.EmotionToName(audio.Emotion),
-                            LinkToMp3 = "https://tts-service.example/api/Audio/" + audio.Mp3Link,
-                            LinkToOgg = "https://tts-service.example/api/Audio/" + audio.OggLink,
+                            LinkToMp3 = AppShared.BASE_AUDIO_ADDRESS + audio.Mp3Link,
+                            LinkToOgg = AppShared.BASE_AUDIO_ADDRESS + audio.OggLink,
                             Status = Enums2Names.StatusToName(audio.RenderStatus),
                             PreviewText = audio.PreviewText,
                             Voice = voiceOption.Flag + " " + voiceOption.VoiceName,
@@ -96,11 +96,11 @@ namespace TextToSpeechApp.Pages
                             FileName = audio.FileName,
 
                             StatusAwesomeIcon =
-                                audio.RenderStatus == RenderStatus.Done
+                                audio.RenderStatus == RenderStatus.Completed
                                     ? "\uF058"
-                                    : audio.RenderStatus == RenderStatus.WaitInQueue
+                                    : audio.RenderStatus == RenderStatus.Pending
                                         ? "\uF017"
-                                        : audio.RenderStatus == RenderStatus.Error
+                                        : audio.RenderStatus == RenderStatus.Failed
                                             ? "\uF5B4"
                                             : "\uF059"
                         });
@@ -167,7 +167,7 @@ namespace TextToSpeechApp.Pages
             {
                 try
                 {
-                    bool deletionRes = await DeleteRenderRequest.DelereRender("https://tts-service.example/api/Audio/", Client.JwtToken,
+                    bool deletionRes = await DeleteRenderRequest.DelereRender(AppShared.BASE_AUDIO_ADDRESS, Client.JwtToken,
                         Client.Id, button.CommandParameter.ToString());
                     // If the server reports failure, the list is left unchanged.
                     if (!deletionRes)

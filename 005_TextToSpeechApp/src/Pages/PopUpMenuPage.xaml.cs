@@ -6,7 +6,6 @@ using Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using static Contracts.AppInterfaces;
 using Dto;
 
 namespace TextToSpeechApp.Pages
@@ -119,7 +118,7 @@ namespace TextToSpeechApp.Pages
                 // this page instance even when the request fails or the code is rejected.
                 RemoveTile(typeof(EnterReferralCodeTileType));
 
-                var res = await EnterPromoCodeRequest.EnterPromoCode("https://JalsaRia.com/api/UserApi/", Client.JwtToken, Client.Id, promoTxt);
+                var res = await EnterPromoCodeRequest.EnterPromoCode(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken, Client.Id, promoTxt);
                 await DisplayAlert(TextToSpeechApp.Resources.Resource.TitleOfResultAlert, res, TextToSpeechApp.Resources.Resource.Ok);
 
                 return;
@@ -157,7 +156,7 @@ namespace TextToSpeechApp.Pages
         {
             try
             {
-                var res = await GetDailyBonusRequest.GetDailyBonusStatus("https://JalsaRia.com/api/UserApi/", Client.JwtToken);
+                var res = await GetDailyBonusRequest.GetDailyBonusStatus(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken);
 
                 //следующий бонус еще НЕ доступен
                 if(res.IsAvailable == false && string.IsNullOrWhiteSpace(res.StringTimeNextBonusAvailable) == false)
@@ -201,7 +200,7 @@ namespace TextToSpeechApp.Pages
                     }
                     if (actionSheet == (TextToSpeechApp.Resources.Resource.CollectDailyBonus ?? ""))
                     {
-                        var resBonus = await GetDailyBonusRequest.GetDailyBonusV2("https://JalsaRia.com/api/UserApi/", Client.JwtToken, Client.Id, AppInfo.VersionString);
+                        var resBonus = await GetDailyBonusRequest.GetDailyBonusV2(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken, Client.Id, AppInfo.VersionString);
                         // A negative amount is treated as "no bonus granted", and the balance
                         // refresh and success alert are skipped.
                         if (resBonus.AmountReceived < 0) return;
@@ -220,7 +219,7 @@ namespace TextToSpeechApp.Pages
                 // increasing.
                 if(res.IsAvailable && res.IsPremium)
                 {
-                    var resBonus = await GetDailyBonusRequest.GetDailyBonusV2("https://JalsaRia.com/api/UserApi/", Client.JwtToken, Client.Id, AppInfo.VersionString);
+                    var resBonus = await GetDailyBonusRequest.GetDailyBonusV2(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken, Client.Id, AppInfo.VersionString);
                     if (resBonus.AmountReceived < 0) return;
 
                     await Client.UpdateBalance();
@@ -262,14 +261,13 @@ namespace TextToSpeechApp.Pages
 
         /// <summary>
         /// Runs on every OnAppearing without awaiting, so the page is visible before the balance
-        /// arrives. Each appearance where the promo check passes appends another referral-code
-        /// tile.
+        /// arrives. An appearance where the promo check passes adds the referral-code tile, once.
         /// </summary>
         private async void LazyLoading()
         {
             await Client.UpdateBalance();
 
-            if (await AppShared.CheckIfEnterPromoIsAvailable(Client))
+            if (await AppShared.CheckIfEnterPromoIsAvailable(Client) && !HasTile(typeof(EnterReferralCodeTileType)))
             {
                 MenuItemsFlexLayout.Children.Add(new MenuTile(
                     TextToSpeechApp.Resources.Resource.EnterReferralCode,
@@ -279,6 +277,14 @@ namespace TextToSpeechApp.Pages
                     this,
                     true));
             }
+        }
+
+        bool HasTile(Type type)
+        {
+            foreach (var w in MenuItemsFlexLayout.Children)
+                if (w is MenuTile tile && tile.Type == type)
+                    return true;
+            return false;
         }
 
         void Button_Clicked(object sender, EventArgs e)

@@ -1,8 +1,6 @@
 using System;
-using TextToSpeechApp.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TextToSpeechApp.DependencyServices;
 using Contracts;
 using Dto;
 using MvvmHelpers;
@@ -16,9 +14,16 @@ using TranslateEx;
 
 namespace TextToSpeechApp.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PopupGetPremiumPage : ContentPage
     {
+        // The named controls, as the XAML generator would declare them.
+        private Xamarin.Forms.ActivityIndicator ActivityIndicator;
+        private Label Benefits;
+        private Button ManageSubscriptionsButton;
+        private Label SubscriptionDiscr1;
+        private Label SubscriptionDiscr2;
+        private ListView IAPList;
+
         /// <summary>
         /// Builds the page in code; ActivityIndicator, Benefits, ManageSubscriptionsButton,
         /// SubscriptionDiscr1/2 and IAPList are assigned here, so handlers must run after this.
@@ -36,7 +41,7 @@ namespace TextToSpeechApp.Pages
 
             Span Glyph(string glyph, double size) => new Span
             {
-                FontFamily = StaticResource<string>("FontAwesomeSolid"),
+                FontFamily = StaticResource<OnPlatform<string>>("FontAwesomeSolid"),
                 FontSize = size,
                 Text = glyph
             };
@@ -231,7 +236,7 @@ namespace TextToSpeechApp.Pages
                 SeparatorVisibility = SeparatorVisibility.None,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 Header = header,
-                ItemTemplate = new DataTemplate(LoadDataTemplate),
+                ItemTemplate = new DataTemplate(new ca { parentValues = new object[] { this } }.LoadDataTemplate),
                 Footer = footer
             };
             IAPList.ItemSelected += IAPList_ItemSelected;
@@ -243,7 +248,7 @@ namespace TextToSpeechApp.Pages
             {
                 Margin = new Thickness(10, 5, 0, 10),
                 BackgroundColor = Color.Transparent,
-                FontFamily = StaticResource<string>("FontAwesomeSolid"),
+                FontFamily = StaticResource<OnPlatform<string>>("FontAwesomeSolid"),
                 FontSize = 28,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 Text = "\uF30A",

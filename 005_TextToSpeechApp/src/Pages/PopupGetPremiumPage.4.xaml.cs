@@ -7,6 +7,9 @@ namespace TextToSpeechApp.Pages
     {
         private sealed partial class ca
         {
+            // The elements whose resources the cells look up first (the page).
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one offer card as a ViewCell whose bindings resolve against the item's Name,
             /// LocalizedPrice and Description.

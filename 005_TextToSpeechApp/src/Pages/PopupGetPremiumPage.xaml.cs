@@ -6,8 +6,6 @@ using Contracts;
 
 using Plugin.InAppBilling;
 
-using TextToSpeechApp.Services;
-
 using Utils;
 
 using Xamarin.Essentials;
@@ -97,12 +95,12 @@ namespace TextToSpeechApp.Pages
                         // it which store issued the token. Any failure here lands in the inner
                         // catch, so the user sees the "Restore purchase" prompt even though the
                         // store may already have charged.
-                        var result = await SendSubscriptionDetailsAndGetUpdateRequest.SendSubscriptionToBackend("https://tts-backend.example/api/UserApi/",
+                        var result = await SendSubscriptionDetailsAndGetUpdateRequest.SendSubscriptionToBackend(AppShared.BASE_USERAPI_ADDRESS,
                                                                                                                 Client.JwtToken,
                                                                                                                 purchase.ProductId,
                                                                                                                 purchase.Id,
                                                                                                                 purchase.PurchaseToken,
-                                                                                                                Device.RuntimePlatform == "iOS" ? Platform.AppStore : Platform.GooglePlay);
+                                                                                                                Device.RuntimePlatform == "iOS" ? Contracts.Platform.iOS : Contracts.Platform.Android);
 
                         // Runs only after the server call returned, so premium is never marked
                         // active locally when registration fails. Setting the last check time to

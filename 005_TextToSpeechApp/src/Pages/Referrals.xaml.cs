@@ -59,7 +59,7 @@ namespace TextToSpeechApp.Pages
                 {
                     IEnumerable<ReferralDto> referralsResponse =
                         await GetReferralsRequest
-                        .GetReferrals("https://voice-service.example/api/UserApi/", Client.JwtToken, Client.Id);
+                        .GetReferrals(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken, Client.Id);
                     List<ReferralViewModel> referrals = new List<ReferralViewModel>();
 
                     foreach (ReferralDto r in referralsResponse)

@@ -14,8 +14,6 @@ using Contracts;
 
 using Dto;
 
-using Plugin.MtAdmob;
-
 using TextToSpeechApp.Controls;
 using TextToSpeechApp.Dependencies;
 using TextToSpeechApp.Resources;
@@ -298,11 +296,11 @@ namespace TextToSpeechApp.Pages
 
             try
             {
-                AudioDto result = await Utils.AudioDetailsRequest.GetAudioDetails("https://JalsaRia.example/api/Audio/", Client.JwtToken, Client.Id, FileName);
+                AudioDto result = await Utils.AudioDetailsRequest.GetAudioDetails(AppShared.BASE_AUDIO_ADDRESS, Client.JwtToken, Client.Id, FileName);
 
                 // While the server is still rendering, ask again every 250 ms. Each call returns
                 // right after starting the next one, so the async void chain does not nest awaits.
-                if (result.RenderStatus == RenderStatus.InProgress)
+                if (result.RenderStatus == RenderStatus.Pending)
                 {
                     SetDurationLabelText(Resource.FileIsNotReady);
 
@@ -311,7 +309,7 @@ namespace TextToSpeechApp.Pages
                     // Setting the status drives the DataTriggers on the status icon label. The
                     // view model object itself is unchanged, so the binding needs the explicit
                     // notification below.
-                    AudioViewModel.RenderStatus = RenderStatus.InProgress;
+                    AudioViewModel.RenderStatus = RenderStatus.Pending;
                     OnPropertyChanged(nameof(AudioViewModel));
 
                     LoadInfo();
@@ -338,8 +336,8 @@ namespace TextToSpeechApp.Pages
                         ColorStatus = result.RenderStatus.StatusToColor(),
                         Status = result.RenderStatus.StatusToName(),
                         Emotion = result.Emotion.EmotionToName(),
-                        LinkToOgg = "https://JalsaRia.example/api/Audio/" + result.OggLink,
-                        LinkToMp3 = "https://JalsaRia.example/api/Audio/" + result.Mp3Link,
+                        LinkToOgg = AppShared.BASE_AUDIO_ADDRESS + result.OggLink,
+                        LinkToMp3 = AppShared.BASE_AUDIO_ADDRESS + result.Mp3Link,
                         Text = result.Text,
                         FileName = result.FileName,
                         Voice = voice.Flag + " " + voice.VoiceName,

@@ -88,7 +88,7 @@ namespace TextToSpeechApp.Pages
                 // Runs after any animation, so the colour and ad setting update only once the
                 // pulse has finished, or not at all if it throws; the surrounding catch swallows
                 // request or animation failures.
-                var response = await SendSubscriptionDetailsAndGetUpdateRequest.GetSubscriptionStatus("https://tts-api.example/api/UserApi/", Client.JwtToken);
+                var response = await SendSubscriptionDetailsAndGetUpdateRequest.GetSubscriptionStatus(AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken);
 
                 try
                 {

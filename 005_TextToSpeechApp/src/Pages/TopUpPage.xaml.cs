@@ -60,12 +60,12 @@ namespace TextToSpeechApp.Pages
                 TopUpList.Clear();
                 // Product ids come from the backend; the store is then asked only for those ids,
                 // so a product missing from this list never shows even if the store has it.
-                List<string> listOfPoducts = await Utils.GetListOfProductsRequest.GetListOfProductsAsync(Client.Id,"https://tts-service.example/api/UserApi/",Client.JwtToken);
+                List<string> listOfPoducts = await Utils.GetListOfProductsRequest.GetListOfProductsAsync(Client.Id,AppShared.BASE_USERAPI_ADDRESS,Client.JwtToken);
                 var billing = CrossInAppBilling.Current;
                 bool connected = await billing.ConnectAsync(true);
                 if (!connected)
                 {
-                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new Controls.DisplayAlertPopupPage(Resources.Resource.TopUpDepositReason, Resources.Resource.ErrorUnavailable, Client, false, false));
+                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new Controls.DisplayAlertPopupPage(TextToSpeechApp.Resources.Resource.TopUpDepositReason, TextToSpeechApp.Resources.Resource.ErrorUnavailable, Client, false, false));
                     return;
                 }
 
@@ -87,7 +87,7 @@ namespace TextToSpeechApp.Pages
                             Id = item.ProductId,
                             Price = item.LocalizedPrice,
                             Payload = item.LocalizedPrice,
-                            CountOfCoins = item.ProductId +" " + Resources.Resource.Chars,
+                            CountOfCoins = item.ProductId +" " + TextToSpeechApp.Resources.Resource.Chars,
                         });
                         countOfItems--;
                     }
@@ -96,7 +96,7 @@ namespace TextToSpeechApp.Pages
             catch(Exception)
             {
                 await Task.Delay(1500);
-                await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new Controls.DisplayAlertPopupPage(Resources.Resource.TopUpDepositReason, Resources.Resource.ErrorUnavailable, Client, false, false));
+                await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new Controls.DisplayAlertPopupPage(TextToSpeechApp.Resources.Resource.TopUpDepositReason, TextToSpeechApp.Resources.Resource.ErrorUnavailable, Client, false, false));
             }
             finally
             {
@@ -105,7 +105,7 @@ namespace TextToSpeechApp.Pages
                 // followed by this empty-list alert.
                 if (TopUpList.Count == 0)
                 {
-                    await DisplayAlert(Resources.Resource.TopUpDepositReason, Resources.Resource.NoContent, Resources.Resource.Ok);
+                    await DisplayAlert(TextToSpeechApp.Resources.Resource.TopUpDepositReason, TextToSpeechApp.Resources.Resource.NoContent, TextToSpeechApp.Resources.Resource.Ok);
                 }
                 // Every path disconnects billing here, including the early return after a failed
                 // connect, because finally still runs.
@@ -130,7 +130,7 @@ namespace TextToSpeechApp.Pages
                 bool connected = await CrossInAppBilling.Current.ConnectAsync(true);
                 if (!connected)
                 {
-                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new Controls.DisplayAlertPopupPage(Resources.Resource.Error, Resources.Resource.ErrorUnavailable, Client, false, false));
+                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new Controls.DisplayAlertPopupPage(TextToSpeechApp.Resources.Resource.Error, TextToSpeechApp.Resources.Resource.ErrorUnavailable, Client, false, false));
                     return;
                 }
 
@@ -148,8 +148,8 @@ namespace TextToSpeechApp.Pages
                         DatePurchased = purchase.TransactionDateUtc,
                         UserId = Client.Id,
                         ProductId = purchase.ProductId,
-                        FromStore = Device.RuntimePlatform == Device.iOS ? Contracts.FromStore.Apple : Device.RuntimePlatform == Device.Android ? Contracts.FromStore.Google : Contracts.FromStore.NotApplicable,
-                    }, "https://tts-service.example/api/UserApi/", Client.JwtToken);
+                        FromStore = Device.RuntimePlatform == Device.iOS ? Contracts.FromStore.AppStore : Device.RuntimePlatform == Device.Android ? Contracts.FromStore.GooglePlay : Contracts.FromStore.Undefined,
+                    }, AppShared.BASE_USERAPI_ADDRESS, Client.JwtToken);
 
                     if (successful && Device.RuntimePlatform == Device.Android)
                     {
@@ -161,13 +161,13 @@ namespace TextToSpeechApp.Pages
                     // The balance is refreshed even when the backend call returned false; the
                     // alert then says the top-up will arrive later.
                     await Client.UpdateBalance();
-                    await DisplayAlert(Resources.Resource.TopUpDepositReason, Resources.Resource.YourBalanceWillBeTopedUpSoon, Resources.Resource.Ok);
+                    await DisplayAlert(TextToSpeechApp.Resources.Resource.TopUpDepositReason, TextToSpeechApp.Resources.Resource.YourBalanceWillBeTopedUpSoon, TextToSpeechApp.Resources.Resource.Ok);
                 }
             }
             catch (Exception ex)
             {
                 ex.ToString();
-                if (await DisplayAlert(Resources.Resource.Error, Resources.Resource.TopUpError, Resources.Resource.ContactSupportButton, Resources.Resource.Cancel))
+                if (await DisplayAlert(TextToSpeechApp.Resources.Resource.Error, TextToSpeechApp.Resources.Resource.TopUpError, TextToSpeechApp.Resources.Resource.ContactSupportButton, TextToSpeechApp.Resources.Resource.Cancel))
                 {
                     // The subject carries the user's UniqueId so support can identify the account.
                     if (await Launcher.CanOpenAsync(new Uri("mailto:support@tts-service.example?subject=" + Client.UniqueId)))
@@ -177,7 +177,7 @@ namespace TextToSpeechApp.Pages
                     else
                     {
                         // Without a mail app, the address is shown as text instead.
-                        await DisplayAlert(Resources.Resource.ContactSupportButton, "support@tts-service.example", Resources.Resource.Ok);
+                        await DisplayAlert(TextToSpeechApp.Resources.Resource.ContactSupportButton, "support@tts-service.example", TextToSpeechApp.Resources.Resource.Ok);
                     }
                 }
             }

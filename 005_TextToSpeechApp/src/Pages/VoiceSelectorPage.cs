@@ -38,7 +38,7 @@ namespace TextToSpeechApp.Pages
             // Local voices are left out here and in the language picker, so both screens show the
             // same set.
             VoiceOptions.AddRange(
-                VoiceOption.VoiceList.Where(v => v.Language == VoiceOption.SelectedLanguage && v.SpeechProvider != SpeechProvider.Local),
+                VoiceOption.VoiceList.Where(v => v.Language == VoiceOption.SelectedLanguage && v.SpeechProvider != SpeechProvider.Undefined),
                 NotifyCollectionChangedAction.Add);
         }
 
@@ -47,14 +47,14 @@ namespace TextToSpeechApp.Pages
             // Languages with the most non-local voices come first, and ties are ordered by
             // language.
             var languages = VoiceOption.VoiceList
-                .Where(voice => voice.SpeechProvider != SpeechProvider.Local)
+                .Where(voice => voice.SpeechProvider != SpeechProvider.Undefined)
                 .GroupBy(voice => voice.Language)
                 .OrderByDescending(gr => gr.Count())
                 .ThenBy(gr => gr.First().Language)
                 .Select(gr => new
                 {
                     Flag = gr.First().Flag + "\t",
-                    Lan = $"{gr.Key}\t",
+                    Lang = $"{gr.Key}\t",
                     Count = $"{gr.Count()}\t",
                     Iso = gr.First().LanguageCode ?? ""
                 });
@@ -62,7 +62,7 @@ namespace TextToSpeechApp.Pages
             var items = new ObservableCollection<object>();
             foreach (var language in languages)
             {
-                items.Add(new { language.Lan, language.Count, language.Iso, language.Flag });
+                items.Add(new { language.Lang, language.Count, language.Iso, language.Flag });
             }
 
             await Navigation.PushAsync(new LanguageSelectorPage(items));

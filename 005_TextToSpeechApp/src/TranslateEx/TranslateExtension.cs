@@ -36,7 +36,7 @@ namespace TranslateEx
                     ForceCulture(CulturesAvailable.English);
 
                 if(cult.Name.Contains("ru"))
-                    ForceCulture(CulturesAvailable.English);
+                    ForceCulture(CulturesAvailable.Russian);
 
                 // If neither check matches, no file is written and ForcedCulture stays null, so
                 // lookups follow the device culture.
@@ -46,8 +46,8 @@ namespace TranslateEx
             // Enum.Parse throws if the file holds anything that is not a CulturesAvailable name.
             CulturesAvailable culture = (CulturesAvailable) Enum.Parse(typeof(CulturesAvailable), File.ReadAllText(path));
 
-            // None means no forced culture: ForcedCulture stays null.
-            if(culture == CulturesAvailable.None)
+            // Undefined means no forced culture: ForcedCulture stays null.
+            if(culture == CulturesAvailable.Undefined)
                 return;
             ForceCulture(culture);    
         }
