@@ -7,7 +7,7 @@ using Microsoft.VisualBasic.CompilerServices;
 namespace TextToSpeechApp;
 
 [DesignerGenerated]
-public class Frm_TextToSpeech : Form {
+public partial class Frm_TextToSpeech : Form {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     [AccessedThroughProperty("Txt_Text")]
     private TextBox _Txt_Text;
@@ -75,12 +75,6 @@ public class Frm_TextToSpeech : Form {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     [AccessedThroughProperty("Lbl_BFileName")]
     private Label _Lbl_BFileName;
-
-    // Form overrides dispose to clean up the component list.
-    [DebuggerNonUserCode]
-    protected override void Dispose(bool disposing) {
-        base.Dispose(disposing);
-    }
 
     internal virtual TextBox Txt_Text {
         get => _Txt_Text;
@@ -182,12 +176,5 @@ public class Frm_TextToSpeech : Form {
         get => _Lbl_BFileName;
         [MethodImpl(MethodImplOptions.Synchronized)]
         set => _Lbl_BFileName = value;
-    }
-
-    private class FrmO_LanguageItem {
-        public string LanguageCode { get; set; }
-
-        public string LanguageName { get; set; }
-        public override string ToString() => LanguageName;
     }
 }

@@ -20,7 +20,7 @@ namespace TextToSpeechApp
     /// single occurrences. Each occurrence is named "order-paragraph-word", with both numbers
     /// 1-based. Voice commands run only after a following "ok".
     /// </summary>
-    public class Frm_TextToSpeech : Form
+    public partial class Frm_TextToSpeech : Form
     {
         private IContainer components = null;
 
@@ -975,7 +975,7 @@ namespace TextToSpeechApp
         private void FrmO_MediaPlayer_MediaEnded(MediaPlayer sender, object e)
         {
             // Confirmation speech must not start the next paragraph.
-            if (FrmV_IsSpeakingConfirmation)
+            if (sender == FrmO_ConfirmationPlayer)
             {
                 FrmV_IsSpeakingConfirmation = false;
                 return;
@@ -1125,23 +1125,5 @@ namespace TextToSpeechApp
             // Allows voice commands again once the confirmation has finished.
             FrmV_IsSpeakingConfirmation = false;
         }
-
-        internal TextBox Txt_Text;
-        internal Label Lbl_Text;
-        internal Button Btn_Speak;
-        internal Label Lbl_Language;
-        internal ComboBox Cmb_Language;
-        internal Button Btn_SelectWord;
-        internal Label Lbl_SelectedWord;
-        internal TextBox Txt_Pronunciation;
-        internal Button Btn_SavePronunciation;
-        internal Label Lbl_Pronunciation;
-        internal Label Lbl_AlternativePronunciation;
-        internal TextBox Txt_AlternativePronunciation;
-        internal Button Btn_SaveAlternative;
-        internal Button Btn_LoadFile;
-        internal Label Lbl_FileName;
-        internal Button Btn_SaveBFile;
-        internal Label Lbl_BFileName;
     }
 }

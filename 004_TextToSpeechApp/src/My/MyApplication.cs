@@ -14,10 +14,10 @@ namespace TextToSpeechApp.My {
         [STAThread]
         [DebuggerHidden]
         [EditorBrowsable(EditorBrowsableState.Advanced)]
-        internal static void Main(string[] Args) { }
+        internal static void Main(string[] Args) => new MyApplication().Run(Args);
 
         [DebuggerStepThrough]
-        protected override void OnCreateMainForm() {}
+        protected override void OnCreateMainForm() => MainForm = new Frm_TextToSpeech();
 
         [DebuggerStepThrough]
         protected override bool OnInitialize(ReadOnlyCollection<string> commandLineArgs) => base.OnInitialize(commandLineArgs);
