@@ -2,6 +2,8 @@ using System.Globalization;
 using TranslateEx;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TextToSpeechApp.Droid.Localize))]
+
 namespace TextToSpeechApp.Droid
 {
     public class Localize : ILocalize

@@ -2,6 +2,8 @@ using Android.Media;
 using System;
 using TextToSpeechApp.Dependencies;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TextToSpeechApp.Droid.Dependencies.AudioService))]
+
 namespace TextToSpeechApp.Droid.Dependencies
 {
     class AudioService : IAudio

@@ -1,6 +1,8 @@
 using Android.Webkit;
 using TextToSpeechApp.Dependencies;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TextToSpeechApp.Droid.Dependencies.CookieCleaner))]
+
 namespace TextToSpeechApp.Droid.Dependencies
 {
     public class CookieCleaner : ICookieCleaner

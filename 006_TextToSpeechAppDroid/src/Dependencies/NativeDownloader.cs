@@ -6,8 +6,13 @@ using System.Linq;
 using System;
 using TextToSpeechApp.Dependencies;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TextToSpeechApp.Droid.Dependencies.NativeDownloader))]
+
 namespace TextToSpeechApp.Droid.Dependencies
 {
+    // The app's own TextToSpeechApp.DownloadManager would hide Android's here.
+    using DownloadManager = Android.App.DownloadManager;
+
     class NativeDownloader : INativeDownloader
     {
         public void DownloadFile(string uri, string text, string extension)

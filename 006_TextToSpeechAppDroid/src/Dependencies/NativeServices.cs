@@ -11,6 +11,8 @@ using View = Android.Views.View;
 using Android.Content;
 using System.Linq;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TextToSpeechApp.Droid.Dependencies.NativeServices))]
+
 namespace TextToSpeechApp.Droid.Dependencies
 {
     public class NativeServices : INativeServices

@@ -6,6 +6,8 @@ using System.Linq;
 using Android.Graphics;
 using Android.Views;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ContentPage), typeof(TextToSpeechApp.Droid.Renderer.DroidContentPageRenderer))]
+
 namespace TextToSpeechApp.Droid.Renderer
 {
     public class DroidContentPageRenderer : PageRenderer
