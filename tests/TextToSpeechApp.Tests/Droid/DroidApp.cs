@@ -32,6 +32,17 @@ namespace TextToSpeechApp.Tests.Droid
             return home;
         }
 
+        /// <summary>
+        /// Launches the app with an account that signed in on the service moments ago saved, as a
+        /// restart after signing in would; returns that account.
+        /// </summary>
+        public static async Task<Dto.AspNetUserDto> LaunchSignedInAsync(Service.TtsServiceFixture service)
+        {
+            var account = await service.SignIn();
+            await LaunchAsync(service.BaseAddress, () => Preferences.Set(App.LoggedInKey, Newtonsoft.Json.JsonConvert.SerializeObject(account)));
+            return account;
+        }
+
         /// <summary>Runs the work on the main thread after everything queued there before it.</summary>
         public static Task<T> OnMainAsync<T>(Func<T> work)
         {

@@ -14,10 +14,10 @@ namespace TextToSpeechApp.Tests.Service {
     /// <summary>The web service stand-in, started in-process on a free loopback port.</summary>
     public sealed class TtsServiceFixture : IDisposable {
         readonly WebApplication app;
-        public readonly string Audio, User, Account;
+        public readonly string BaseAddress, Audio, User, Account;
 
         public TtsServiceFixture() {
-            string baseAddress = TtsService.Program.StartOnFreePort(out app);
+            string baseAddress = BaseAddress = TtsService.Program.StartOnFreePort(out app);
             (Audio, User, Account) = (baseAddress + "api/Audio/", baseAddress + "api/UserApi/", baseAddress + "api/account/");
         }
 
