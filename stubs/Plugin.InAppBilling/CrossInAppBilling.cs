@@ -16,8 +16,8 @@ namespace Plugin.InAppBilling
         /// <summary>Test hook: puts a product in the store.</summary>
         public static void AddProduct(ItemType type, InAppBillingProduct product) => Current.AddProduct(type, product);
 
-        /// <summary>Test hook: the next purchase of this product is paid.</summary>
-        public static void LetPurchaseThrough(string productId) => Current.LetPurchaseThrough(productId);
+        /// <summary>Test hook: the next purchase of this product is paid, with the given purchase token (a new one if null).</summary>
+        public static void LetPurchaseThrough(string productId, string purchaseToken = null) => Current.LetPurchaseThrough(productId, purchaseToken);
 
         /// <summary>Test hook: empties the store and the purchases.</summary>
         public static void Reset() => Current.Reset();
@@ -28,7 +28,7 @@ namespace Plugin.InAppBilling
         readonly object gate = new object();
         readonly List<(ItemType Type, InAppBillingProduct Product)> products = new List<(ItemType, InAppBillingProduct)>();
         readonly List<(ItemType Type, InAppBillingPurchase Purchase)> purchases = new List<(ItemType, InAppBillingPurchase)>();
-        readonly HashSet<string> paidNext = new HashSet<string>();
+        readonly Dictionary<string, string> paidNext = new Dictionary<string, string>();
 
         internal void AddProduct(ItemType type, InAppBillingProduct product)
         {
@@ -36,10 +36,10 @@ namespace Plugin.InAppBilling
                 products.Add((type, product));
         }
 
-        internal void LetPurchaseThrough(string productId)
+        internal void LetPurchaseThrough(string productId, string purchaseToken)
         {
             lock (gate)
-                paidNext.Add(productId);
+                paidNext[productId] = purchaseToken ?? Guid.NewGuid().ToString("N");
         }
 
         internal void Reset()
@@ -81,14 +81,14 @@ namespace Plugin.InAppBilling
         {
             lock (gate)
             {
-                if (!products.Any(p => p.Type == itemType && p.Product.ProductId == productId) || !paidNext.Remove(productId))
+                if (!products.Any(p => p.Type == itemType && p.Product.ProductId == productId) || !paidNext.Remove(productId, out string purchaseToken))
                     return Task.FromResult<InAppBillingPurchase>(null);
 
                 var purchase = new InAppBillingPurchase
                 {
                     Id = "GPA." + Guid.NewGuid().ToString("N"),
                     ProductId = productId,
-                    PurchaseToken = Guid.NewGuid().ToString("N"),
+                    PurchaseToken = purchaseToken,
                     TransactionDateUtc = DateTime.UtcNow,
                     State = PurchaseState.Purchased,
                     ConsumptionState = ConsumptionState.NoYetConsumed,
