@@ -14,6 +14,7 @@ namespace TextToSpeechApp
 
         bool _ticking;
         bool _closed;
+        bool _finished;
 
         public event Action FinishedPlaying;
         public event Action<double> PositionChanged;
@@ -33,6 +34,7 @@ namespace TextToSpeechApp
 
         public void Play()
         {
+            _finished = false;
             _audio.PlayAudioFile();
             StartReportingPosition();
         }
@@ -59,7 +61,9 @@ namespace TextToSpeechApp
 
             Device.StartTimer(TimeSpan.FromMilliseconds(250), () =>
             {
-                if (_closed)
+                // After the end FinishedPlaying shows the end state; a report of the rewound
+                // position would overwrite it.
+                if (_closed || _finished)
                 {
                     _ticking = false;
                     return false;
@@ -67,7 +71,7 @@ namespace TextToSpeechApp
 
                 PositionChanged?.Invoke(_audio.GetPosition());
 
-                // One last report after playback stops, then the timer ends until Play.
+                // One last report after a pause, then the timer ends until Play.
                 _ticking = _audio.IsPlaying();
                 return _ticking;
             });
@@ -75,6 +79,7 @@ namespace TextToSpeechApp
 
         void Audio_FinishedPlaying()
         {
+            _finished = true;
             Device.BeginInvokeOnMainThread(() =>
             {
                 if (!_closed)
