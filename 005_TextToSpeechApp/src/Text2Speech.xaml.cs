@@ -205,7 +205,7 @@ namespace TextToSpeechApp
         #region Text Input Logic
         private void Editor_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (_isConfirmed)
+            if (State == PrepareState.Ready)
                 SetConfirmStateRenderButton();
             Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() =>
             {
