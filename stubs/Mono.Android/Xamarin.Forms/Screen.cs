@@ -75,6 +75,10 @@ namespace Xamarin.Forms.Platform.Android
 
         void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            // A new MainPage starts with no modal pages, as on a device.
+            if (sender == application && e.PropertyName == nameof(Application.MainPage))
+                for (int i = application.MainPage?.Navigation.ModalStack.Count ?? 0; i > 0; i--)
+                    application.MainPage.Navigation.PopModalAsync(false);
             if (e.PropertyName == nameof(Application.MainPage) || e.PropertyName == nameof(NavigationPage.CurrentPage))
                 Refresh();
         }

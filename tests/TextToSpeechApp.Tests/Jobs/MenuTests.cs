@@ -153,5 +153,18 @@ namespace TextToSpeechApp.Tests.Jobs
                 "https://t.me/JalsaRiaBot?start=Android",
             }, Launcher.OpenedAddresses.Skip(opened));
         }
+
+        [Fact]
+        public async Task MenuSignsOutAnAccountTheServiceNoLongerAccepts()
+        {
+            var account = await DroidApp.LaunchSignedInAsync(service);
+            await DeleteAccountRequest.DeleteAccount(service.User, account.JwtToken, "deleted on the web");
+
+            var button = await TitleButtonAsync(0);
+            await DroidApp.OnMainAsync(() => button.SendClicked());
+
+            await DroidApp.WaitForAsync(() => Shown<SignInPage>());
+            Assert.False(Preferences.ContainsKey(App.LoggedInKey));
+        }
     }
 }
