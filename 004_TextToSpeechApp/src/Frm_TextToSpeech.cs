@@ -294,8 +294,8 @@ namespace TextToSpeechApp
             // 
             // Frm_TextToSpeech
             // 
-            AutoScaleDimensions = new SizeF(10F, 25F);
-            AutoScaleMode = AutoScaleMode.Font;
+            AutoScaleDimensions = new SizeF(144F, 144F);
+            AutoScaleMode = AutoScaleMode.Dpi;
             ClientSize = new Size(678, 988);
             Controls.Add(Lbl_BFileName);
             Controls.Add(Btn_SaveBFile);
