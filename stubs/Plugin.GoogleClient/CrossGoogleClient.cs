@@ -1,6 +1,7 @@
 // Stand-in for Google sign-in (Plugin.GoogleClient). LoginAsync signs in the device's account:
 // a local stand-in account (DeviceAccount, which a test may replace, or set to null for a device
-// with no account, when sign-in comes back Canceled). Logout signs it out.
+// with no account, when sign-in comes back Canceled). Nothing stays signed in here, so Logout has
+// nothing to undo.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -26,20 +27,16 @@ namespace Plugin.GoogleClient
 
     public class GoogleClientManager
     {
-        public GoogleUser CurrentUser { get; private set; }
-
         public Task<GoogleResponse<GoogleUser>> LoginAsync()
         {
             GoogleUser account = CrossGoogleClient.DeviceAccount;
             if (account == null)
-                return Task.FromResult(new GoogleResponse<GoogleUser>(GoogleActionStatus.Canceled, null, "No Google account on this device."));
-            CurrentUser = account;
-            return Task.FromResult(new GoogleResponse<GoogleUser>(GoogleActionStatus.Completed, account, null));
+                return Task.FromResult(new GoogleResponse<GoogleUser>(GoogleActionStatus.Canceled, null));
+            return Task.FromResult(new GoogleResponse<GoogleUser>(GoogleActionStatus.Completed, account));
         }
 
         public void Logout()
         {
-            CurrentUser = null;
         }
     }
 
@@ -58,15 +55,13 @@ namespace Plugin.GoogleClient
 
     public class GoogleResponse<T>
     {
-        public GoogleResponse(GoogleActionStatus status, T data, string message)
+        public GoogleResponse(GoogleActionStatus status, T data)
         {
             Status = status;
             Data = data;
-            Message = message;
         }
 
         public GoogleActionStatus Status { get; }
         public T Data { get; }
-        public string Message { get; }
     }
 }

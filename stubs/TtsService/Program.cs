@@ -221,11 +221,13 @@ namespace TtsService {
             foreach (var ext in new[] { ".txt", ".wav", ".mp3", ".ogg" }) File.Delete(path + ext);
         }
 
-        // espeak-ng in the voice's language at speed x 175 words a minute, then sox to mp3 and ogg.
+        // espeak-ng in the voice's language and gender at speed x 175 words a minute, then sox to mp3 and ogg.
         static async Task Render(Account account, AudioDto audio, string path, ConcurrentDictionary<string, AudioDto> files) {
             string code = VoiceOption.VoiceList.FirstOrDefault(v => v.Language == audio.Language)?.LanguageCode?.ToLowerInvariant() ?? "en-us";
+            VoiceGender? gender = VoiceOption.VoiceList.FirstOrDefault(v => v.Voice == audio.Voice)?.VoiceGender;
+            string variant = gender == VoiceGender.Female ? "+f3" : gender == VoiceGender.Male ? "+m3" : "";
             await File.WriteAllTextAsync(path + ".txt", audio.Text);
-            string seconds = await Run("espeak-ng", "-v", code == "arb" ? "ar" : code, "-s", ((int)Math.Round(audio.Speed * 175)).ToString(CultureInfo.InvariantCulture), "-f", path + ".txt", "-w", path + ".wav") != null
+            string seconds = await Run("espeak-ng", "-v", (code == "arb" ? "ar" : code) + variant, "-s", ((int)Math.Round(audio.Speed * 175)).ToString(CultureInfo.InvariantCulture), "-f", path + ".txt", "-w", path + ".wav") != null
                 && await Run("sox", path + ".wav", path + ".mp3") != null
                 && await Run("sox", path + ".wav", path + ".ogg") != null
                 ? await Run("soxi", "-D", path + ".mp3") : null;

@@ -1,7 +1,6 @@
 // Stand-in for Android (Mono.Android), namespace Android.Views: views with ids, menus, and inflating a
 // layout file (Resources/layout/NAME.xml beside the app's assembly) into the view its root element names.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -32,19 +31,13 @@ namespace Android.Views
         Drawable Icon { get; }
     }
 
-    /// <summary>A menu's items, in order.</summary>
+    /// <summary>A toolbar's menu: nothing is drawn here, so it holds no items.</summary>
     sealed class Menu : IMenu
     {
-        internal readonly List<IMenuItem> Items = new List<IMenuItem>();
-
-        public bool HasVisibleItems => Items.Count > 0;
+        public bool HasVisibleItems => false;
 
         public IMenuItem GetItem(int index)
-        {
-            if (index < 0 || index >= Items.Count)
-                throw new Java.Lang.IndexOutOfBoundsException("Invalid index " + index + ", size is " + Items.Count);
-            return Items[index];
-        }
+            => throw new Java.Lang.IndexOutOfBoundsException("Invalid index " + index + ", size is 0");
     }
 
     static class LayoutInflater

@@ -107,7 +107,7 @@ namespace TextToSpeechApp.Tests.Jobs
         }
 
         [Fact]
-        public async Task Settings_cache_theme_language_log_out_and_account_deletion()
+        public async Task Settings_cache_language_log_out_and_account_deletion()
         {
             var account = await service.SignIn();
             string home = await DroidApp.LaunchAsync(service.BaseAddress, () =>
@@ -130,16 +130,8 @@ namespace TextToSpeechApp.Tests.Jobs
                 await DroidApp.WaitForAsync(() => settings.CacheSize == 0.0.ToString("F2") + "MB");
                 Assert.Empty(Directory.GetFiles(Path.Combine(home, "Documents"), "a.*"));
 
-                // Theme: dark, applied by restarting the app.
-                var before = MainActivity.Instance;
-                await DroidApp.OnMainAsync(() => SettingsButton(settings, 1).SendClicked());
-                await AnswerAsync("Тёмная");
-                await DroidApp.WaitForAsync(() => MainActivity.Instance != before);
-                Assert.Equal(Color.FromHex("#121B21"), await DroidApp.OnMainAsync(() => Application.Current.Resources["PrimaryDarkColor"]));
-
                 // Language: Russian; the app restarts and speaks Russian.
-                settings = await OpenSettingsAsync();
-                before = MainActivity.Instance;
+                var before = MainActivity.Instance;
                 await DroidApp.OnMainAsync(() => settings.FindByName<ListView>("CulturesAvailableListView").SelectedItem = settings.CulturesAvailable[1]);
                 await DroidApp.WaitForAsync(() => MainActivity.Instance != before);
                 settings = await OpenSettingsAsync();
@@ -156,7 +148,7 @@ namespace TextToSpeechApp.Tests.Jobs
                 settings = await OpenSettingsAsync();
                 var token = settings.Client.JwtToken;
                 Assert.NotNull(token);
-                await DroidApp.OnMainAsync(() => SettingsButton(settings, 2).SendClicked());
+                await DroidApp.OnMainAsync(() => SettingsButton(settings, 1).SendClicked());
                 await AnswerAsync();
                 await AnswerAsync("Not needed any more");
                 Assert.Equal("Your account has been deleted.", (await AnswerAsync()).Message);
