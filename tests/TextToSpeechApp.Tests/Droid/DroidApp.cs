@@ -1,10 +1,15 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.OS;
+using TextToSpeechApp.Controls;
 using TextToSpeechApp.Droid;
+using TextToSpeechApp.Pages;
 using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using AndroidApplication = Android.App.Application;
 
 namespace TextToSpeechApp.Tests.Droid
@@ -70,6 +75,52 @@ namespace TextToSpeechApp.Tests.Droid
                     throw new TimeoutException("Still waiting after " + seconds + " s.");
                 await Task.Delay(100);
             }
+        }
+
+        /// <summary>Waits for a page of this type to be the one on top.</summary>
+        public static Task<T> ShownAsync<T>() where T : Page => WaitForAsync(() => Screen.ShownPages.LastOrDefault() as T);
+
+        /// <summary>Waits for the newest open dialog, or the newest that matches.</summary>
+        public static Task<OpenDialog> DialogAsync(Func<OpenDialog, bool> which = null) =>
+            WaitForAsync(() => Screen.Dialogs.LastOrDefault(which ?? (dialog => true)));
+
+        /// <summary>Waits for the newest open dialog and answers it with the button or text given, else its first button.</summary>
+        public static async Task<OpenDialog> AnswerAsync(string answer = null)
+        {
+            var dialog = await DialogAsync();
+            dialog.Answer(answer ?? dialog.Buttons[0]);
+            return dialog;
+        }
+
+        public static Task TapAsync(View view) =>
+            OnMainAsync(() => { foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>()) tap.SendTapped(view); });
+
+        /// <summary>Waits for the tabbed page's title bar and gives its button: 0 the menu, 1 Telegram, 2 the diamond.</summary>
+        public static Task<Button> TitleButtonAsync(int index) => WaitForAsync(() =>
+            (NavigationPage.GetTitleView(Screen.ShownPages.OfType<TTSTabbedPage>().FirstOrDefault() ?? new Page()) as StackLayout)?.Children.OfType<Button>().ElementAt(index));
+
+        public static async Task<PopUpMenuPage> OpenMenuAsync()
+        {
+            var button = await TitleButtonAsync(0);
+            await OnMainAsync(() => button.SendClicked());
+            return await ShownAsync<PopUpMenuPage>();
+        }
+
+        public static Task<MenuTile> TileAsync(PopUpMenuPage menu, Type type) =>
+            WaitForAsync(() => menu.FindByName<FlexLayout>("MenuItemsFlexLayout").Children.Cast<MenuTile>().FirstOrDefault(t => t.Type == type));
+
+        public static async Task<MenuTile> TapTileAsync(PopUpMenuPage menu, Type type)
+        {
+            var tile = await TileAsync(menu, type);
+            await TapAsync(tile.Content);
+            return tile;
+        }
+
+        /// <summary>Opens the menu, taps the page's tile and waits for the page.</summary>
+        public static async Task<T> OpenFromMenuAsync<T>() where T : Page
+        {
+            await TapTileAsync(await OpenMenuAsync(), typeof(T));
+            return await ShownAsync<T>();
         }
     }
 }

@@ -24,14 +24,6 @@ namespace TextToSpeechApp.Tests.Droid
         }
 
         [Fact]
-        public async Task WithNoSavedAccountTheSignInPageIsShown()
-        {
-            await DroidApp.LaunchAsync(ClosedAddress());
-
-            Assert.IsType<SignInPage>(Screen.ShownPages.Last());
-        }
-
-        [Fact]
         public async Task WithASavedAccountTheTabbedMainPageIsShownWithItsTwoTabs()
         {
             await DroidApp.LaunchAsync(ClosedAddress(), () => Preferences.Set(App.LoggedInKey,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Contracts;
 using Dto;
 using TextToSpeechApp.Pages;
 using TextToSpeechApp.Tests.Droid;
@@ -22,17 +21,6 @@ namespace TextToSpeechApp.Tests.Jobs
 
         public AudioTests(Service.TtsServiceFixture service) => this.service = service;
 
-        Task<string> Render(AspNetUserDto account, string text) => RenderRequest.SendRenderRequest(service.Audio, account.JwtToken, account.Id,
-            text, 1.0, Voice.Nick, Emotion.Neutral, Language.EnglishUS, SpeechProvider.YaSpeechKit, "1.0", Platform.Android).ContinueWith(t => t.Result.Value);
-
-        // Answers the newest open dialog, waiting for it to open.
-        static async Task Answer(string button)
-        {
-            var dialog = await DroidApp.WaitForAsync(() => Screen.Dialogs.LastOrDefault());
-            dialog.Answer(button);
-            await DroidApp.WaitForAsync(() => !Screen.Dialogs.Contains(dialog));
-        }
-
         static Task Click(Button button) => DroidApp.OnMainAsync(() => button.SendClicked());
 
         static T Find<T>(Element element) where T : Element =>
@@ -43,7 +31,7 @@ namespace TextToSpeechApp.Tests.Jobs
         {
             int before = Share.Requests.Count;
             await Click(share);
-            await Answer(choice);
+            await DroidApp.AnswerAsync(choice);
             return await DroidApp.WaitForAsync(() => Share.Requests.Skip(before).FirstOrDefault());
         }
 
@@ -53,7 +41,7 @@ namespace TextToSpeechApp.Tests.Jobs
             var account = await DroidApp.LaunchSignedInAsync(service);
             string home = System.Environment.GetEnvironmentVariable("HOME");
             const string text = "The audio tab waits for this sentence, then downloads it and plays it. It takes a few seconds to say.";
-            string file = await Render(account, text);
+            string file = await service.Render(account, text);
             var tabs = (TTSTabbedPage)Screen.ShownPages[1];
             var page = (SelectedAudio)tabs.Children[1];
             Label label = page.FindByName<Label>("DurationLabel");
@@ -90,12 +78,12 @@ namespace TextToSpeechApp.Tests.Jobs
 
             string mp3Link = service.Audio + audio.Mp3Link;
             await Click(copy);
-            await Answer(R.Text);
-            await Answer(R.Ok);
+            await DroidApp.AnswerAsync(R.Text);
+            await DroidApp.AnswerAsync(R.Ok);
             Assert.Equal(text, await Clipboard.GetTextAsync());
             await Click(copy);
-            await Answer(mp3Link);
-            await Answer(R.Ok);
+            await DroidApp.AnswerAsync(mp3Link);
+            await DroidApp.AnswerAsync(R.Ok);
             Assert.Equal(mp3Link, await Clipboard.GetTextAsync());
 
             Assert.Equal(mp3Link, Assert.IsType<ShareTextRequest>(await ShareAs(share, R.ShareLinkMp3)).Text);
@@ -104,7 +92,7 @@ namespace TextToSpeechApp.Tests.Jobs
             Assert.EndsWith(file + ".ogg", shared.File.FullPath);
 
             await Click(share);
-            await Answer(R.DownloadToFolderMp3);
+            await DroidApp.AnswerAsync(R.DownloadToFolderMp3);
             string downloads = Path.Combine(home, "sdcard", "Download");
             string saved = await DroidApp.WaitForAsync(() => Directory.Exists(downloads) ? Directory.GetFiles(downloads, "*.mp3").FirstOrDefault() : null);
             Assert.Equal(new FileInfo(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), file + ".mp3")).Length, new FileInfo(saved).Length);
@@ -116,10 +104,10 @@ namespace TextToSpeechApp.Tests.Jobs
             var account = await DroidApp.LaunchSignedInAsync(service);
             var files = new List<string>();
             for (int i = 0; i < 11; i++)
-                files.Insert(0, await Render(account, "Record " + i + "."));
+                files.Insert(0, await service.Render(account, "Record " + i + "."));
             var tabs = (TTSTabbedPage)Screen.ShownPages[1];
             await DroidApp.OnMainAsync(() => { tabs.CurrentPage = tabs.Children[1]; ((IMenuItemController)tabs.CurrentPage.ToolbarItems[0]).Activate(); });
-            var page = await DroidApp.WaitForAsync(() => Screen.ShownPages.LastOrDefault() as MyAudio);
+            var page = await DroidApp.ShownAsync<MyAudio>();
             Picker count = page.FindByName<Picker>("CountToLoadPicker"), format = page.FindByName<Picker>("FormatPicker");
             ListView list = page.FindByName<ListView>("AudioListView");
             await DroidApp.WaitForAsync(() => count.IsEnabled && page.Audios.Count > 0);
@@ -135,7 +123,7 @@ namespace TextToSpeechApp.Tests.Jobs
             Assert.Equal(files, (await AudioListRequest.RequestAudioList(service.Audio, account.JwtToken, account.Id, 20)).Select(a => a.FileName));
 
             await DroidApp.OnMainAsync(() => { format.SelectedIndex = 0; list.NotifyRowTapped(0); });
-            var opened = await DroidApp.WaitForAsync(() => Screen.ShownPages.LastOrDefault() as SelectedAudio);
+            var opened = await DroidApp.ShownAsync<SelectedAudio>();
             await DroidApp.WaitForAsync(() => opened.Link);
             Assert.Equal(service.Audio + "Files/" + files[0] + ".ogg", opened.Link);
             Assert.True(opened.iOSPlayer.GetDuration() > TimeSpan.Zero);

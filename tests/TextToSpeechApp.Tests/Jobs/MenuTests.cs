@@ -13,40 +13,21 @@ using R = TextToSpeechApp.Resources.Resource;
 
 namespace TextToSpeechApp.Tests.Jobs
 {
-    /// <summary>Jobs 7, 8, 9 and 15: the menu popup, its daily bonus and referral code tiles, About, Telegram and the web version.</summary>
+    /// <summary>The menu popup, its daily bonus and referral code tiles, About, Telegram and the web version.</summary>
     public class MenuTests : IClassFixture<Service.TtsServiceFixture>
     {
         readonly Service.TtsServiceFixture service;
 
         public MenuTests(Service.TtsServiceFixture service) => this.service = service;
 
-        static T Shown<T>() where T : Page => Screen.ShownPages.LastOrDefault() as T;
-
         static NavigationPage Navigation => (NavigationPage)Application.Current.MainPage;
 
-        static Task<OpenDialog> DialogAsync() => DroidApp.WaitForAsync(() => Screen.Dialogs.SingleOrDefault());
-
-        static Task<Button> TitleButtonAsync(int index) => DroidApp.WaitForAsync(() =>
-            (NavigationPage.GetTitleView(Screen.ShownPages.OfType<TTSTabbedPage>().FirstOrDefault() ?? new Page()) as StackLayout)?.Children.OfType<Button>().ElementAt(index));
-
-        // The menu button, first in the tabbed page's title bar; the menu has loaded once a new account's referral tile shows.
+        // The menu has loaded once a new account's referral tile shows.
         static async Task<PopUpMenuPage> OpenMenuAsync()
         {
-            var button = await TitleButtonAsync(0);
-            await DroidApp.OnMainAsync(() => button.SendClicked());
-            var menu = await DroidApp.WaitForAsync(() => Shown<PopUpMenuPage>());
-            await TileAsync(menu, typeof(EnterReferralCodeTileType));
+            var menu = await DroidApp.OpenMenuAsync();
+            await DroidApp.TileAsync(menu, typeof(EnterReferralCodeTileType));
             return menu;
-        }
-
-        static Task<MenuTile> TileAsync(PopUpMenuPage menu, Type type) =>
-            DroidApp.WaitForAsync(() => menu.FindByName<FlexLayout>("MenuItemsFlexLayout").Children.Cast<MenuTile>().FirstOrDefault(t => t.Type == type));
-
-        static async Task<MenuTile> TapTileAsync(PopUpMenuPage menu, Type type)
-        {
-            var tile = await TileAsync(menu, type);
-            await DroidApp.OnMainAsync(() => { foreach (var r in tile.Content.GestureRecognizers.OfType<TapGestureRecognizer>()) r.SendTapped(tile.Content); });
-            return tile;
         }
 
         static string Balance(PopUpMenuPage menu) => menu.FindByName<Label>("BalanceLabel").FormattedText.Spans[0].Text;
@@ -67,13 +48,13 @@ namespace TextToSpeechApp.Tests.Jobs
             foreach (var type in new[] { typeof(Referrals), typeof(Deposits), typeof(SettingsPage), typeof(AboutPage), typeof(TopUpPage), typeof(MyAudio) })
             {
                 menu = await OpenMenuAsync();
-                await TapTileAsync(menu, type);
+                await DroidApp.TapTileAsync(menu, type);
                 await DroidApp.WaitForAsync(() => Navigation.CurrentPage.GetType() == type && Navigation.Navigation.ModalStack.Count == 0);
                 // With no products and no records, these two pages then tell so.
                 if (type == typeof(TopUpPage))
-                    (await DialogAsync()).Answer(R.Ok);
+                    await DroidApp.AnswerAsync(R.Ok);
                 if (type == typeof(MyAudio))
-                    await DroidApp.WaitForAsync(() => Shown<DisplayAlertPopupPage>());
+                    await DroidApp.ShownAsync<DisplayAlertPopupPage>();
                 await DroidApp.OnMainAsync(() => Navigation.PopToRootAsync());
             }
         }
@@ -84,17 +65,17 @@ namespace TextToSpeechApp.Tests.Jobs
             var account = await DroidApp.LaunchSignedInAsync(service);
             var menu = await OpenMenuAsync();
 
-            var tile = await TapTileAsync(menu, typeof(DailyBonusTileType));
-            (await DialogAsync()).Answer(R.CollectDailyBonus);
-            var alert = await DialogAsync();
+            var tile = await DroidApp.TapTileAsync(menu, typeof(DailyBonusTileType));
+            await DroidApp.AnswerAsync(R.CollectDailyBonus);
+            var alert = await DroidApp.DialogAsync();
             Assert.Equal((R.BonusDepositReason, R.YouGotYourBonus + "\n+100"), (alert.Title, alert.Message));
             Assert.Equal("1100", await DroidApp.OnMainAsync(() => Balance(menu)));
             Assert.Equal(1100, await GetBalanceRequest.GetBalance(service.User, account.JwtToken, account.Id));
             alert.Answer(R.Ok);
             await DroidApp.WaitForAsync(() => !tile.ActivityIndicator.IsRunning && Screen.Dialogs.Count == 0);
 
-            await TapTileAsync(menu, typeof(DailyBonusTileType));
-            alert = await DialogAsync();
+            await DroidApp.TapTileAsync(menu, typeof(DailyBonusTileType));
+            alert = await DroidApp.DialogAsync();
             Assert.Matches("^" + System.Text.RegularExpressions.Regex.Escape(R.NextBonusWillBeAvailable) + @" 2[34]:\d\d:\d\d \(", alert.Message);
             alert.Answer(R.Ok);
             await DroidApp.WaitForAsync(() => !tile.ActivityIndicator.IsRunning);
@@ -108,11 +89,11 @@ namespace TextToSpeechApp.Tests.Jobs
             var account = await DroidApp.LaunchSignedInAsync(service);
             var menu = await OpenMenuAsync();
 
-            await TapTileAsync(menu, typeof(EnterReferralCodeTileType));
-            var prompt = await DialogAsync();
+            await DroidApp.TapTileAsync(menu, typeof(EnterReferralCodeTileType));
+            var prompt = await DroidApp.DialogAsync();
             Assert.True(prompt.IsPrompt);
             prompt.Answer(parent.UniqueId);
-            var alert = await DialogAsync();
+            var alert = await DroidApp.DialogAsync();
             Assert.Contains(parent.Name, alert.Message);
             alert.Answer(R.Ok);
 
@@ -128,20 +109,20 @@ namespace TextToSpeechApp.Tests.Jobs
             int opened = Launcher.OpenedAddresses.Count;
             var menu = await OpenMenuAsync();
 
-            await TapTileAsync(menu, typeof(WebVersionType));
+            await DroidApp.TapTileAsync(menu, typeof(WebVersionType));
             await DroidApp.WaitForAsync(() => Launcher.OpenedAddresses.Count == opened + 1);
-            await TapTileAsync(menu, typeof(AboutPage));
-            var about = await DroidApp.WaitForAsync(() => Shown<AboutPage>());
+            await DroidApp.TapTileAsync(menu, typeof(AboutPage));
+            var about = await DroidApp.ShownAsync<AboutPage>();
             foreach (var item in about.MenuItems)
                 await DroidApp.OnMainAsync(() => about.FindByName<ListView>("MenuItemsListView").SelectedItem = item);
             await DroidApp.OnMainAsync(() => Navigation.PopAsync());
 
-            var telegram = await TitleButtonAsync(1);
+            var telegram = await DroidApp.TitleButtonAsync(1);
             await DroidApp.OnMainAsync(() => telegram.SendClicked());
-            var popup = await DroidApp.WaitForAsync(() => Shown<TelegramPopupPage>());
+            var popup = await DroidApp.ShownAsync<TelegramPopupPage>();
             await DroidApp.OnMainAsync(() => popup.FindByName<Button>("GoToBotButton").SendClicked());
             await DroidApp.OnMainAsync(() => popup.FindByName<Button>("BackButton").SendClicked());
-            await DroidApp.WaitForAsync(() => Shown<Text2Speech>());
+            await DroidApp.ShownAsync<Text2Speech>();
 
             Assert.Equal(new[]
             {
@@ -160,10 +141,10 @@ namespace TextToSpeechApp.Tests.Jobs
             var account = await DroidApp.LaunchSignedInAsync(service);
             await DeleteAccountRequest.DeleteAccount(service.User, account.JwtToken, "deleted on the web");
 
-            var button = await TitleButtonAsync(0);
+            var button = await DroidApp.TitleButtonAsync(0);
             await DroidApp.OnMainAsync(() => button.SendClicked());
 
-            await DroidApp.WaitForAsync(() => Shown<SignInPage>());
+            await DroidApp.ShownAsync<SignInPage>();
             Assert.False(Preferences.ContainsKey(App.LoggedInKey));
         }
     }

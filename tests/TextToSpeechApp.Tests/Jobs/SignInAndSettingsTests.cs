@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -18,18 +17,12 @@ using AndroidApplication = Android.App.Application;
 
 namespace TextToSpeechApp.Tests.Jobs
 {
-    /// <summary>Jobs 1, 2 and 14: sign in with Google and with VK; the settings page.</summary>
+    /// <summary>Signing in with Google and with VK; the settings page: cache, language, log out and account deletion.</summary>
     public class SignInAndSettingsTests : IClassFixture<Service.TtsServiceFixture>
     {
         readonly Service.TtsServiceFixture service;
 
         public SignInAndSettingsTests(Service.TtsServiceFixture service) => this.service = service;
-
-        static T Shown<T>() where T : Page => Screen.ShownPages.LastOrDefault() as T;
-
-        static Task<T> WaitShown<T>() where T : Page => DroidApp.WaitForAsync(() => Shown<T>());
-
-        static void Tap(View view) { foreach (var r in view.GestureRecognizers.OfType<TapGestureRecognizer>()) r.SendTapped(view); }
 
         static App CurrentApp => (App)Application.Current;
 
@@ -50,8 +43,8 @@ namespace TextToSpeechApp.Tests.Jobs
             try
             {
                 await DroidApp.LaunchAsync(service.BaseAddress);
-                var signIn = await WaitShown<SignInPage>();
-                await DroidApp.OnMainAsync(() => Tap(signIn.FindByName<GoogleSignInButton>("GoogleButton")));
+                var signIn = await DroidApp.ShownAsync<SignInPage>();
+                await DroidApp.TapAsync(signIn.FindByName<GoogleSignInButton>("GoogleButton"));
 
                 await DroidApp.WaitForAsync(() => Screen.ShownPages.OfType<TTSTabbedPage>().Any());
                 var client = CurrentApp.Client;
@@ -70,9 +63,9 @@ namespace TextToSpeechApp.Tests.Jobs
         public async Task Vk_sign_in_reads_the_token_from_the_browser_redirect()
         {
             await DroidApp.LaunchAsync(service.BaseAddress);
-            var signIn = await WaitShown<SignInPage>();
-            await DroidApp.OnMainAsync(() => Tap(signIn.FindByName<VkSignInButton>("VkButton")));
-            var browser = await WaitShown<VkSignInBrowser>();
+            var signIn = await DroidApp.ShownAsync<SignInPage>();
+            await DroidApp.TapAsync(signIn.FindByName<VkSignInButton>("VkButton"));
+            var browser = await DroidApp.ShownAsync<VkSignInBrowser>();
 
             const string redirect = "https://oauth.vk.com/blank.html#access_token=vk-token-1&expires_in=86400&user_id=4242";
             await DroidApp.OnMainAsync(() => ((IWebViewController)browser.WebView).SendNavigating(
@@ -82,29 +75,7 @@ namespace TextToSpeechApp.Tests.Jobs
             Assert.Equal(("VK 4242", 1000, Contracts.LoginProvider.Vk), (CurrentApp.Client.Name, CurrentApp.Client.Balance, CurrentApp.Client.LoginProvider));
         }
 
-        // The menu button on the tabbed page's title, then the Settings tile.
-        static async Task<SettingsPage> OpenSettingsAsync()
-        {
-            var tabs = await DroidApp.WaitForAsync(() => Screen.ShownPages.OfType<TTSTabbedPage>().FirstOrDefault());
-            await DroidApp.OnMainAsync(() => ((StackLayout)NavigationPage.GetTitleView(tabs)).Children.OfType<Button>().First().SendClicked());
-            var menu = await WaitShown<PopUpMenuPage>();
-            await DroidApp.OnMainAsync(() => Tap((View)Tiles(menu).First(t => t.Type == typeof(SettingsPage)).Content));
-            return await WaitShown<SettingsPage>();
-        }
-
-        static IEnumerable<MenuTile> Tiles(PopUpMenuPage menu) => menu.FindByName<FlexLayout>("MenuItemsFlexLayout").Children.OfType<MenuTile>();
-
         static Button SettingsButton(SettingsPage page, int index) => ((StackLayout)page.Content).Children.OfType<Button>().ElementAt(index);
-
-        static Task<OpenDialog> Dialog() => DroidApp.WaitForAsync(() => Screen.Dialogs.FirstOrDefault());
-
-        // Answers the dialog that opens next with its first button (accept), or with the text given.
-        static async Task<OpenDialog> AnswerAsync(string answer = null)
-        {
-            var dialog = await Dialog();
-            dialog.Answer(answer ?? dialog.Buttons[0]);
-            return dialog;
-        }
 
         [Fact]
         public async Task Settings_cache_language_log_out_and_account_deletion()
@@ -123,10 +94,10 @@ namespace TextToSpeechApp.Tests.Jobs
             try
             {
                 // Cache: the saved audio's size, then cleared after confirming.
-                var settings = await OpenSettingsAsync();
+                var settings = await DroidApp.OpenFromMenuAsync<SettingsPage>();
                 await DroidApp.WaitForAsync(() => settings.CacheSize == 2.5.ToString("F2") + "MB");
                 await DroidApp.OnMainAsync(() => settings.FindByName<Button>("ClearCache").SendClicked());
-                Assert.StartsWith("2 ", (await AnswerAsync()).Message);
+                Assert.StartsWith("2 ", (await DroidApp.AnswerAsync()).Message);
                 await DroidApp.WaitForAsync(() => settings.CacheSize == 0.0.ToString("F2") + "MB");
                 Assert.Empty(Directory.GetFiles(Path.Combine(home, "Documents"), "a.*"));
 
@@ -134,25 +105,25 @@ namespace TextToSpeechApp.Tests.Jobs
                 var before = MainActivity.Instance;
                 await DroidApp.OnMainAsync(() => settings.FindByName<ListView>("CulturesAvailableListView").SelectedItem = settings.CulturesAvailable[1]);
                 await DroidApp.WaitForAsync(() => MainActivity.Instance != before);
-                settings = await OpenSettingsAsync();
+                settings = await DroidApp.OpenFromMenuAsync<SettingsPage>();
                 Assert.Equal("Очистить кэш", settings.FindByName<Button>("ClearCache").Text);
                 Assert.True(settings.CulturesAvailable[1].IsSelected);
 
                 // Log out: the toolbar's exit item ends on the sign-in page.
                 await DroidApp.OnMainAsync(() => ((IMenuItemController)settings.ToolbarItems[0]).Activate());
-                var signIn = await WaitShown<SignInPage>();
+                var signIn = await DroidApp.ShownAsync<SignInPage>();
                 Assert.False(Preferences.ContainsKey(App.LoggedInKey));
 
                 // Account deletion: confirm, give a reason, read the service's answer, back on the sign-in page.
-                await DroidApp.OnMainAsync(() => Tap(signIn.FindByName<GoogleSignInButton>("GoogleButton")));
-                settings = await OpenSettingsAsync();
+                await DroidApp.TapAsync(signIn.FindByName<GoogleSignInButton>("GoogleButton"));
+                settings = await DroidApp.OpenFromMenuAsync<SettingsPage>();
                 var token = settings.Client.JwtToken;
                 Assert.NotNull(token);
                 await DroidApp.OnMainAsync(() => SettingsButton(settings, 1).SendClicked());
-                await AnswerAsync();
-                await AnswerAsync("Not needed any more");
-                Assert.Equal("Your account has been deleted.", (await AnswerAsync()).Message);
-                await WaitShown<SignInPage>();
+                await DroidApp.AnswerAsync();
+                await DroidApp.AnswerAsync("Not needed any more");
+                Assert.Equal("Your account has been deleted.", (await DroidApp.AnswerAsync()).Message);
+                await DroidApp.ShownAsync<SignInPage>();
                 await Assert.ThrowsAsync<UnauthorizedAccessException>(() => GetBalanceRequest.GetBalance(service.User, token, null));
             }
             finally { (TranslateEx.TranslateExtension.ForcedCulture, Resources.Resource.Culture) = culture; }

@@ -16,7 +16,7 @@ using R = TextToSpeechApp.Resources.Resource;
 
 namespace TextToSpeechApp.Tests.Jobs
 {
-    /// <summary>Jobs 3 (choose a voice) and 4 (render) of issue 8.</summary>
+    /// <summary>Choosing a voice, and rendering the text typed.</summary>
     public class VoiceAndRenderTests : IClassFixture<Service.TtsServiceFixture>, IDisposable
     {
         readonly Service.TtsServiceFixture service;
@@ -36,11 +36,7 @@ namespace TextToSpeechApp.Tests.Jobs
 
         static T F<T>(object page, string name) => (T)page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
 
-        static Task<T> Shown<T>() where T : Page => DroidApp.WaitForAsync(() => Screen.ShownPages.LastOrDefault() as T);
-
         static Task OnMain(Action work) => DroidApp.OnMainAsync(work);
-
-        static Task Tap(View view) => OnMain(() => { foreach (var r in view.GestureRecognizers.OfType<TapGestureRecognizer>()) r.SendTapped(view); });
 
         // Types the text (if given), clicks the render button and gives its text (Confirm or Vocalize) afterwards.
         static async Task<string> Click(Text2Speech page, string text = null)
@@ -57,23 +53,23 @@ namespace TextToSpeechApp.Tests.Jobs
         public async Task VoiceRowListsVoicesOfTheLanguageLanguageRowChangesItPickedVoiceShownAndKeptAfterRestart()
         {
             await DroidApp.LaunchSignedInAsync(service);
-            var t2s = await Shown<Text2Speech>();
+            var t2s = await DroidApp.ShownAsync<Text2Speech>();
             Assert.Equal("🇬🇧 Justin", F<Label>(t2s, "PickedVoiceLabel").Text);
 
-            await Tap((View)F<Label>(t2s, "PickedVoiceLabel").Parent);
-            var voices = await Shown<VoiceSelectorPage>();
+            await DroidApp.TapAsync((View)F<Label>(t2s, "PickedVoiceLabel").Parent);
+            var voices = await DroidApp.ShownAsync<VoiceSelectorPage>();
             Assert.Contains(voices.VoiceOptions, v => v.VoiceName == "Justin");
             Assert.All(voices.VoiceOptions, v => Assert.Equal(Language.EnglishUS, v.Language));
 
-            await Tap((View)F<Label>(voices, "PickedLanguageLabel").Parent);
-            var languages = await Shown<LanguageSelectorPage>();
+            await DroidApp.TapAsync((View)F<Label>(voices, "PickedLanguageLabel").Parent);
+            var languages = await DroidApp.ShownAsync<LanguageSelectorPage>();
             await OnMain(() => F<ListView>(languages, "LanguageListView").SelectedItem = languages.Languages.Single(l => l.ToString().Contains("Russian\t")));
-            Assert.Same(voices, await Shown<VoiceSelectorPage>());
+            Assert.Same(voices, await DroidApp.ShownAsync<VoiceSelectorPage>());
             Assert.Equal("🇷🇺\tRussian", F<Label>(voices, "PickedLanguageLabel").Text);
             Assert.All(voices.VoiceOptions, v => Assert.Equal(Language.Russian, v.Language));
 
             await OnMain(() => F<ListView>(voices, "VoiceListView").SelectedItem = voices.VoiceOptions.Single(v => v.VoiceName == "Оксана"));
-            Assert.Same(t2s, await Shown<Text2Speech>());
+            Assert.Same(t2s, await DroidApp.ShownAsync<Text2Speech>());
             Assert.Equal("🇷🇺 Оксана", F<Label>(t2s, "PickedVoiceLabel").Text);
 
             // Restart in the same home, the catalogue read back as a new process reads it.
@@ -90,13 +86,13 @@ namespace TextToSpeechApp.Tests.Jobs
         public async Task ConfirmThenVocalizeRendersChargesTheLengthAndOpensTheAudioTabOnTheNewFile()
         {
             var account = await DroidApp.LaunchSignedInAsync(service);
-            var t2s = await Shown<Text2Speech>();
+            var t2s = await DroidApp.ShownAsync<Text2Speech>();
             const string text = "Hello. This text is spoken by the service.";
 
             Assert.Equal(R.Vocalize, await Click(t2s, text));
             await Click(t2s);
 
-            var audio = await Shown<SelectedAudio>();
+            var audio = await DroidApp.ShownAsync<SelectedAudio>();
             var render = Assert.Single(await AudioListRequest.RequestAudioList(service.Audio, account.JwtToken, account.Id, 10));
             Assert.Equal(render.FileName, audio.FileName);
             Assert.Equal(text, render.Text);
@@ -111,7 +107,7 @@ namespace TextToSpeechApp.Tests.Jobs
         public async Task BlankTextSendsNothingCyrillicForANonRussianVoiceAsksFirstTooFewCharactersOffersTopUpAndPremium()
         {
             var account = await DroidApp.LaunchSignedInAsync(service);
-            var t2s = await Shown<Text2Speech>();
+            var t2s = await DroidApp.ShownAsync<Text2Speech>();
 
             Assert.Equal(R.Confirm, await Click(t2s, "   "));
             Assert.Equal(R.Vocalize, await Click(t2s, "Hello"));
@@ -119,26 +115,25 @@ namespace TextToSpeechApp.Tests.Jobs
             Assert.Equal(R.Confirm, await Click(t2s));
 
             await Click(t2s, "Привет");
-            var ask = await DroidApp.WaitForAsync(() => Screen.Dialogs.SingleOrDefault());
-            Assert.Equal(R.InappropriateTitle, ask.Title);
-            Assert.Equal(R.Confirm, await Answer(ask, R.Cancel, t2s));
+            Assert.Equal(R.InappropriateTitle, (await DroidApp.DialogAsync()).Title);
+            Assert.Equal(R.Confirm, await Answer(R.Cancel, t2s));
             await Click(t2s);
-            Assert.Equal(R.Vocalize, await Answer(await DroidApp.WaitForAsync(() => Screen.Dialogs.SingleOrDefault()), R.ContinueVocalizing, t2s));
+            Assert.Equal(R.Vocalize, await Answer(R.ContinueVocalizing, t2s));
 
             Assert.Equal(R.Vocalize, await Click(t2s, new string('a', 1001)));
             await Click(t2s);
-            var popup = await Shown<DisplayAlertPopupPage>();
+            var popup = await DroidApp.ShownAsync<DisplayAlertPopupPage>();
             Assert.True(F<Button>(popup, "TopUpButton").IsVisible && F<Button>(popup, "GetPremiumButton").IsVisible);
             Assert.Equal(1000, await Balance(account));
             Assert.Empty(await AudioListRequest.RequestAudioList(service.Audio, account.JwtToken, account.Id, 10));
             await OnMain(() => ((IButtonController)F<Button>(popup, "TopUpButton")).SendClicked());
-            await Shown<TopUpPage>();
+            await DroidApp.ShownAsync<TopUpPage>();
         }
 
-        static async Task<string> Answer(OpenDialog dialog, string button, Text2Speech page)
+        // Answers the open dialog; gives the render button's text once the page has taken the answer.
+        static async Task<string> Answer(string button, Text2Speech page)
         {
-            dialog.Answer(button);
-            await DroidApp.WaitForAsync(() => Screen.Dialogs.Count == 0);
+            await DroidApp.AnswerAsync(button);
             await Task.Delay(200);
             return await DroidApp.OnMainAsync(() => F<Button>(page, "RenderButton").Text);
         }
