@@ -20,9 +20,6 @@ namespace TextToSpeechApp.Droid.Dependencies
             DownloadManager.Request r = new DownloadManager.Request(Android.Net.Uri.Parse(uri));
 
             r.SetNotificationVisibility(DownloadVisibility.VisibleNotifyCompleted);
-            // This call overrides the previous visibility, so the notification shows only while
-            // downloading.
-            r.SetNotificationVisibility(DownloadVisibility.Visible);
             r.SetMimeType("audio/" + extension);
 
             // Only letters and digits are kept, so the name has no spaces or path characters.
