@@ -219,6 +219,9 @@ namespace Contracts
                     return Voice.Maxim;
                 case "Tatyana":
                     return Voice.Tatyana;
+                case "Николай":
+                case "Nicolai":
+                    return Voice.Nicolay;
                 default:
                     return Voice.Undefined;
             }

@@ -91,7 +91,7 @@ namespace TextToSpeechApp.Pages
                             LinkToOgg = AppShared.BASE_AUDIO_ADDRESS + audio.OggLink,
                             Status = Enums2Names.StatusToName(audio.RenderStatus),
                             PreviewText = audio.PreviewText,
-                            Voice = voiceOption.Flag + " " + voiceOption.VoiceName,
+                            Voice = voiceOption?.Flag + " " + voiceOption?.VoiceName,
                             ColorStatus = Enums2Names.StatusToColor(audio.RenderStatus),
                             FileName = audio.FileName,
 

@@ -244,17 +244,6 @@ namespace TextToSpeechApp.Pages
             }
             finally
             {
-                // This launch sits in finally, so it runs after every outcome above, including the
-                // error popup and the early returns; its own failures are ignored so the indicator
-                // below is still stopped.
-                try
-                {
-                    await Launcher.OpenAsync($"https://jalsaria.com/account/{Client.Id}/manage?channel={DeviceInfo.Platform}");
-                }
-                catch
-                {
-                }
-
                 tile.ActivityIndicator.IsRunning = false;
             }
         }

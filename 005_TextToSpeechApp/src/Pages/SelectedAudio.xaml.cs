@@ -200,6 +200,7 @@ namespace TextToSpeechApp.Pages
                     finally { AppShared.DownloadClients.TryRemove(path, out WebClient value2); }
                 }
 
+                iOSPlayer?.Close();
                 iOSPlayer = new Player();
                 iOSPlayer.InitializeAudio(path);
 
@@ -340,7 +341,7 @@ namespace TextToSpeechApp.Pages
                         LinkToMp3 = AppShared.BASE_AUDIO_ADDRESS + result.Mp3Link,
                         Text = result.Text,
                         FileName = result.FileName,
-                        Voice = voice.Flag + " " + voice.VoiceName,
+                        Voice = voice?.Flag + " " + voice?.VoiceName,
                         RenderStatus = result.RenderStatus
                     };
 
@@ -427,22 +428,34 @@ namespace TextToSpeechApp.Pages
 
             if (!File.Exists(path))
             {
-                using (var client = new WebClient())
+                try
                 {
-                    AppShared.DownloadClients.TryAdd(path, client);
+                    using (var client = new WebClient())
+                    {
+                        AppShared.DownloadClients.TryAdd(path, client);
 
-                    client.DownloadProgressChanged += Client_DownloadProgressChanged;
-                    client.DownloadFileCompleted += Client_DownloadFileCompleted;
+                        client.DownloadProgressChanged += Client_DownloadProgressChanged;
+                        client.DownloadFileCompleted += Client_DownloadFileCompleted;
 
-                    SetDurationLabelText(Resource.Downloading);
-                    await client.DownloadFileTaskAsync(new Uri(GetProperLink(ext)), path);
+                        SetDurationLabelText(Resource.Downloading);
+                        await client.DownloadFileTaskAsync(new Uri(GetProperLink(ext)), path);
+                    }
                 }
+                catch
+                {
+                    // A failed download leaves an empty or partial file, which would be shared next.
+                    File.Delete(path);
+                    throw;
+                }
+                finally
+                {
+                    // This restores whatever the label showed before the "downloading" text, such
+                    // as the duration, and frees the path for other callers even when the download
+                    // throws.
+                    SetDurationLabelText(prevText);
 
-                // This restores whatever the label showed before the "downloading" text, such as
-                // the duration.
-                SetDurationLabelText(prevText);
-
-                AppShared.DownloadClients.TryRemove(path, out WebClient value);
+                    AppShared.DownloadClients.TryRemove(path, out WebClient value);
+                }
             }
         }
 
@@ -483,8 +496,16 @@ namespace TextToSpeechApp.Pages
             }
             else if (howToShare == Resource.ShareFileMp3 || howToShare == Resource.ShareSaveFileMp3)
             {
-                if (!File.Exists(GetPathWithFileName("mp3")))
-                    await DownloadFileAsync("mp3");
+                try
+                {
+                    if (!File.Exists(GetPathWithFileName("mp3")))
+                        await DownloadFileAsync("mp3");
+                }
+                catch (Exception)
+                {
+                    await Application.Current.MainPage.Navigation.PushModalAsync(new DisplayAlertPopupPage(Resource.Error, Resource.ErrorUnavailable, Client));
+                    return;
+                }
 
                 await Share.RequestAsync(new ShareFileRequest()
                 {
@@ -496,13 +517,21 @@ namespace TextToSpeechApp.Pages
             }
             else if (howToShare == Resource.ShareFileOgg || howToShare == Resource.ShareSaveFileOgg)
             {
-                if (!File.Exists(GetPathWithFileName("ogg")))
-                    await DownloadFileAsync("ogg");
+                try
+                {
+                    if (!File.Exists(GetPathWithFileName("ogg")))
+                        await DownloadFileAsync("ogg");
+                }
+                catch (Exception)
+                {
+                    await Application.Current.MainPage.Navigation.PushModalAsync(new DisplayAlertPopupPage(Resource.Error, Resource.ErrorUnavailable, Client));
+                    return;
+                }
 
                 var shareFile = new ShareFile(GetPathWithFileName("ogg"), "audio/ogg");
 
                 await Share.RequestAsync(new ShareFileRequest(
-                    title: GetPathWithFileName("ogg"),
+                    title: "JalsaRia audio",
                     file: shareFile));
 
                 return;

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Contracts;
 using Dto;
+using TextToSpeechApp.Controls;
 using TextToSpeechApp.Pages;
 using TextToSpeechApp.Tests.Droid;
 using Utils;
@@ -96,6 +98,37 @@ namespace TextToSpeechApp.Tests.Jobs
             string downloads = Path.Combine(home, "sdcard", "Download");
             string saved = await DroidApp.WaitForAsync(() => Directory.Exists(downloads) ? Directory.GetFiles(downloads, "*.mp3").FirstOrDefault() : null);
             Assert.Equal(new FileInfo(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), file + ".mp3")).Length, new FileInfo(saved).Length);
+        }
+
+        [Fact]
+        public async Task AudioOfAVoiceNotInTheListLoadsRedownloadingClosesTheOldPlayerAndAFailedShareDownloadIsTold()
+        {
+            var account = await DroidApp.LaunchSignedInAsync(service);
+            // The app's voice list has no Joanna reading Russian.
+            string file = await service.Render(account, "Short.", Voice.Joanna, Language.Russian);
+            var tabs = (TTSTabbedPage)Screen.ShownPages[1];
+            var page = (SelectedAudio)tabs.Children[1];
+            Button play = page.FindByName<Button>("PlayPauseImageButton"), share = page.FindByName<Button>("ShareFileButton");
+            await DroidApp.OnMainAsync(() => { tabs.TabbedSharedFileName = file; tabs.CurrentPage = page; });
+            await DroidApp.WaitForAsync(() => play.IsEnabled && page.iOSPlayer != null);
+
+            Player old = page.iOSPlayer;
+            bool oldFinished = false, newFinished = false;
+            old.FinishedPlaying += () => oldFinished = true;
+            await DroidApp.OnMainAsync(() => page.RedownloadFile.Execute(null));
+            await DroidApp.WaitForAsync(() => play.IsEnabled && page.iOSPlayer != null && page.iOSPlayer != old);
+            page.iOSPlayer.FinishedPlaying += () => newFinished = true;
+            await Click(play);
+            await DroidApp.WaitForAsync(() => newFinished);
+            Assert.False(oldFinished);
+
+            // The service no longer has the file: sharing it as ogg tells so and leaves no download behind.
+            await DeleteRenderRequest.DelereRender(service.Audio, account.JwtToken, account.Id, file);
+            await Click(share);
+            await DroidApp.AnswerAsync(R.ShareFileOgg);
+            await DroidApp.ShownAsync<DisplayAlertPopupPage>();
+            Assert.Empty(AppShared.DownloadClients);
+            Assert.False(File.Exists(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), file + ".ogg")));
         }
 
         [Fact]

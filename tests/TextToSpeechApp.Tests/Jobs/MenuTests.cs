@@ -64,6 +64,7 @@ namespace TextToSpeechApp.Tests.Jobs
         {
             var account = await DroidApp.LaunchSignedInAsync(service);
             var menu = await OpenMenuAsync();
+            int opened = Launcher.OpenedAddresses.Count;
 
             var tile = await DroidApp.TapTileAsync(menu, typeof(DailyBonusTileType));
             await DroidApp.AnswerAsync(R.CollectDailyBonus);
@@ -80,6 +81,8 @@ namespace TextToSpeechApp.Tests.Jobs
             alert.Answer(R.Ok);
             await DroidApp.WaitForAsync(() => !tile.ActivityIndicator.IsRunning);
             Assert.Equal(1100, await GetBalanceRequest.GetBalance(service.User, account.JwtToken, account.Id));
+            // Neither tap opens a browser.
+            Assert.Equal(opened, Launcher.OpenedAddresses.Count);
         }
 
         [Fact]

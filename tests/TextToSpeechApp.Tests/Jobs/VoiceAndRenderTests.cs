@@ -130,6 +130,23 @@ namespace TextToSpeechApp.Tests.Jobs
             await DroidApp.ShownAsync<TopUpPage>();
         }
 
+        [Fact]
+        public void EachVoiceNameShownInEnglishOrRussianReadsBackAsItsVoice()
+        {
+            var culture = R.Culture;
+            try
+            {
+                foreach (string name in new[] { "en", "ru" })
+                {
+                    R.Culture = new System.Globalization.CultureInfo(name);
+                    foreach (Voice voice in Enum.GetValues(typeof(Voice)))
+                        if (Enums2Names.VoiceToName(voice) != "Undefined")
+                            Assert.Equal(voice, Enums2Names.NameToVoice(Enums2Names.VoiceToName(voice)));
+                }
+            }
+            finally { R.Culture = culture; }
+        }
+
         // Answers the open dialog; gives the render button's text once the page has taken the answer.
         static async Task<string> Answer(string button, Text2Speech page)
         {

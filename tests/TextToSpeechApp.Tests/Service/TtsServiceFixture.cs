@@ -25,9 +25,9 @@ namespace TextToSpeechApp.Tests.Service {
             return JsonConvert.DeserializeObject<AspNetUserDto>(await result.Content.ReadAsStringAsync());
         }
 
-        /// <summary>Sends the text to be rendered in Nick's voice; returns the new file's name.</summary>
-        public async Task<string> Render(AspNetUserDto account, string text) => (await RenderRequest.SendRenderRequest(Audio, account.JwtToken, account.Id,
-            text, 1.0, Voice.Nick, Emotion.Neutral, Language.EnglishUS, SpeechProvider.YaSpeechKit, "1.0", Platform.Android)).Value;
+        /// <summary>Sends the text to be rendered in the voice given, else Nick's; returns the new file's name.</summary>
+        public async Task<string> Render(AspNetUserDto account, string text, Voice voice = Voice.Nick, Language language = Language.EnglishUS) => (await RenderRequest.SendRenderRequest(Audio, account.JwtToken, account.Id,
+            text, 1.0, voice, Emotion.Neutral, language, SpeechProvider.YaSpeechKit, "1.0", Platform.Android)).Value;
 
         public void Dispose() {
             app.StopAsync().GetAwaiter().GetResult();
